@@ -1,0 +1,18 @@
+using Assets.Plugins.RichUnity.Save.Data;
+using Assets.Scripts.Ponies;
+using UnityEngine;
+
+namespace Assets.Scripts.Colorizables
+{
+    public class ColorizableEyesSpriteBundle : ColorizableSpriteBundle
+    {
+        /// <summary>
+        /// Saves the applied colour into the parent's Pony data, so the bundle must be a direct
+        /// child of a Pony.
+        /// </summary>
+        public override void OnColorApply()
+        {
+            base.transform.parent.GetComponent<Pony>().ponyData.EyesColor = (ColorData)Color;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using Assets.Scripts.Save.Data.InventoryData;
+
+namespace Assets.Scripts.Items
+{
+    /// <summary>
+    /// Inventory entry whose type is always Toy.
+    /// </summary>
+    [Serializable]
+    public class ToyDescription : ItemDescription
+    {
+        public override InventoryObjectTypes Type
+        {
+            get
+            {
+                return InventoryObjectTypes.Toy;
+            }
+        }
+    }
+}

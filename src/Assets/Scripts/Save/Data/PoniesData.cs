@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using Assets.Plugins.RichUnity.Save;
+using Assets.Plugins.RichUnity.Save.Data;
+
+namespace Assets.Scripts.Save.Data {
+    [Serializable]
+    public class PoniesData : IData {
+        /// <summary>
+        /// Saved pets, one entry each.
+        /// </summary>
+        public List<Ponies.PonyData> Ponies;
+        
+        public PoniesData() {
+            Ponies = new List<Ponies.PonyData>();
+        }
+    }
+}
