@@ -50,7 +50,7 @@ public class BodyBreathAnim : MonoBehaviour
 
     void Update()
     {
-        if (pony.ponyData.state == PonyState.Normal)
+        if (pony.ponyData.state == State.Idle)
         {
             // t runs 0..1..0 with a period of 2/frequency seconds, which is 4 s at 0.5.
             t = Mathf.PingPong(Time.time * frequency, 1.0f);

@@ -1,6 +1,5 @@
 using Ponies.Appearance;
 using Assets.Scripts.Items;
-using Ponies.Stats;
 using UnityEngine;
 
 /// <summary>
@@ -54,7 +53,7 @@ public class Diaper : Toy
     {
         if (this.pony != null)
         {
-            if (this.pony.ponyData.age == Age.baby && !IsDirty)
+            if (this.pony.ponyData.age == Ponies.Age.Baby && !IsDirty)
             {
                 this.Activate();
             }

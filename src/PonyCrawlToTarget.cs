@@ -42,7 +42,7 @@ public class PonyCrawlToTarget : MonoBehaviour
     void Update()
     {
         // Flying ponies, and ponies not in the Live state, neither rescan nor move.
-        if (pony.body.wingsBehaviour.IsFlying || pony.ponyData.state != Ponies.State.Live)
+        if (pony.body.wingsBehaviour.IsFlying || pony.ponyData.state != Ponies.State.Idle)
         {
             return;
         }

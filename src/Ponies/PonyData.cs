@@ -1,5 +1,4 @@
 using System;
-using Ponies.Layers;
 using Assets.Plugins.RichUnity.Properties;
 using Assets.Plugins.RichUnity.Save;
 using Assets.Plugins.RichUnity.Save.Data;
@@ -29,7 +28,7 @@ namespace Ponies
         public Mood mood = Mood.Normal;
         public Age age = Age.Child;
         public Race race = Race.Earth;
-        public State state = State.Live;
+        public State state = State.Idle;
 
         public ColorData BodyColor = new ColorData();
         public ColorData EyesColor = new ColorData();

@@ -80,7 +80,7 @@ namespace Ponies.Appearance
         {
             // A dialog bound to this body is closed when the body is disabled, so the dialog never
             // keeps driving a disabled pony.
-            if (PonyDialogWindowUI.instance != null && PonyDialogWindowUI.instance.pony == this)
+            if (PonyDialogWindowUI.instance != null && PonyDialogWindowUI.instance.pony == GetComponentInParent<Pony>())
             {
                 PonyDialogWindowUI.instance.EndDialog();
             }

@@ -1,5 +1,5 @@
 using Assets.Plugins.RichUnity.Audio;
-using Assets.Plugins.RichUnity.Spawners.ObjectPool;
+using static Assets.Plugins.RichUnity.Spawners.ObjectPool;
 using Assets.Plugins.RichUnity.Utils;
 using Assets.Scripts.Managers;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using Assets.Plugins.RichUnity.Audio;
 using Assets.Plugins.RichUnity.Properties;
 using Assets.Plugins.RichUnity.Save;
-using Assets.Plugins.RichUnity.Spawners.ObjectPool;
+using Assets.Plugins.RichUnity.Spawners;
 using Assets.Scripts.Save.Data;
 using UnityEngine;
 

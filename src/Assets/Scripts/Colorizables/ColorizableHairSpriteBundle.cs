@@ -1,5 +1,4 @@
 using Assets.Plugins.RichUnity.Save.Data;
-using Assets.Scripts.Ponies;
 using UnityEngine;
 
 namespace Assets.Scripts.Colorizables
@@ -12,7 +11,7 @@ namespace Assets.Scripts.Colorizables
         /// </summary>
         public override void OnColorApply()
         {
-            base.transform.parent.GetComponent<Pony>().ponyData.HairColor = (ColorData)Color;
+            base.transform.parent.GetComponent<Ponies.Pony>().ponyData.HairColor = (ColorData)Color;
         }
     }
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.Dragging
 {
+    using Pony = global::Ponies.Pony;
     /// <summary>
     /// Pony dragged by a target joint, which is turned on only while held.
     /// </summary>

@@ -1,5 +1,3 @@
-using Assets.Plugins.RichUnity.Inputs;
-using Assets.Plugins.RichUnity.Particles;
 using Assets.Plugins.RichUnity.Timers;
 using Assets.Scripts.UI.Minigames;
 using UnityEngine;

@@ -5,7 +5,7 @@ namespace Assets.Scripts.Items
     using UnityEngine;
     using UnityEngine.Events;
     using Assets.Plugins.RichUnity.Timers;
-    using Assets.Scripts.Save.Data.InventoryData;
+    using static Assets.Scripts.Save.Data.InventoryData;
     using Ponies;
 
     /// <summary>

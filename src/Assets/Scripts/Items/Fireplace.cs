@@ -1,7 +1,7 @@
 using UnityEngine;
 using Assets.Scripts.Dragging;
 using Assets.Plugins.RichUnity.Audio;
-using Assets.Scripts.Save.Data.InventoryData;
+using static Assets.Scripts.Save.Data.InventoryData;
 
 namespace Assets.Scripts.Items
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.Items
 {
+    using Pony = global::Ponies.Pony;
     /// <summary>
     /// Gives ponies inside its trigger a small random boost to a stat at random intervals.
     /// </summary>

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Dragging;
 using Assets.Plugins.RichUnity.Save;
-using Assets.Scripts.Save.Data.PlayItemsData;
+using static Assets.Scripts.Save.Data.PlayItemsData;
 using Ponies;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Assets.Plugins.RichUnity.Timers;
 
 namespace Assets.Scripts.Items
 {
+    using Pony = global::Ponies.Pony;
     /// <summary>
     /// Food is eaten in bites while it touches a pony, and toughness counts the bites taken.
     /// </summary>
@@ -100,7 +100,7 @@ namespace Assets.Scripts.Items
             {
                 // Bites only while the pony is in the Normal state; otherwise the tick does
                 // nothing.
-                if (pony.ponyData.state == PonyState.Normal)
+                if (pony.ponyData.state == State.Idle)
                 {
                     pony.Feed(foodDescription.Value, true, isTablets);
                     toughness++;

@@ -2,7 +2,7 @@ namespace Assets.Scripts.Items
 {
     using Assets.Plugins.RichUnity.Audio;
     using Assets.Plugins.RichUnity.Timers;
-    using Assets.Scripts.Save.Data.InventoryData;
+    using static Assets.Scripts.Save.Data.InventoryData;
     using Ponies;
     using Ponies.Appearance;
     using UnityEngine;
@@ -56,7 +56,7 @@ namespace Assets.Scripts.Items
         public void StartSuck()
         {
             // Only a Normal pony that is not already sucking something can start.
-            if (this.pony != null && this.pony.ponyData.state == Pony.PonyState.Normal && !this.sucking)
+            if (this.pony != null && this.pony.ponyData.state == State.Idle && !this.sucking)
             {
                 if (this.pony.Sucking)
                 {

@@ -3,7 +3,7 @@ namespace Assets.Scripts.Items
     using System;
     using Assets.Plugins.RichUnity.Audio;
     using Assets.Plugins.RichUnity.Timers;
-    using Assets.Scripts.Save.Data.InventoryData;
+    using static Assets.Scripts.Save.Data.InventoryData;
     using UnityEngine;
 
     /// <summary>

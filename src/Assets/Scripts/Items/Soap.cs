@@ -2,8 +2,8 @@ using Assets.Plugins.RichUnity.Audio;
 using Assets.Plugins.RichUnity.Save.Data;
 using Assets.Plugins.RichUnity.Timers;
 using Ponies;
-using Assets.Scripts.Save.Data.InventoryData;
-using Assets.Scripts.Save.Data.PlayItemsData;
+using static Assets.Scripts.Save.Data.InventoryData;
+using static Assets.Scripts.Save.Data.PlayItemsData;
 using UnityEngine;
 
 namespace Assets.Scripts.Items

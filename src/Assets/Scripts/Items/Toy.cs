@@ -2,7 +2,7 @@ namespace Assets.Scripts.Items
 {
     using Assets.Plugins.RichUnity.Audio;
     using Ponies;
-    using Assets.Scripts.Save.Data.InventoryData;
+    using static Assets.Scripts.Save.Data.InventoryData;
     using UnityEngine;
 
     /// <summary>

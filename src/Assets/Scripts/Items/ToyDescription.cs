@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.Save.Data.InventoryData;
+using static Assets.Scripts.Save.Data.InventoryData;
 
 namespace Assets.Scripts.Items
 {

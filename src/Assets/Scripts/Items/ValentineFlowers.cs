@@ -4,7 +4,7 @@ namespace Assets.Scripts.Items
     using Assets.Plugins.RichUnity.Audio;
     using Assets.Plugins.RichUnity.ParticleSystems;
     using Assets.Plugins.RichUnity.Timers;
-    using Assets.Scripts.Save.Data.InventoryData;
+    using static Assets.Scripts.Save.Data.InventoryData;
     using UnityEngine;
 
     public class ValentineFlowers : Toy

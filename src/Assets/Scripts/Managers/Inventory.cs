@@ -1,4 +1,3 @@
-using Assets.Plugins.RichUnity.Events;
 using Assets.Plugins.RichUnity.Lerps;
 using Assets.Plugins.RichUnity.Save;
 using Assets.Scripts.Items;

@@ -57,9 +57,16 @@ namespace Assets.Scripts.Managers
             }
         }
 
-        public void ReloadLocation(bool showLoadingText = true)
+        public void ReloadLocation(bool showLoadingText = true, bool needSave = true)
         {
-            this.BeginChangeLocation(SceneManager.GetActiveScene().name, showLoadingText);
+            if (needSave)
+            {
+                this.BeginChangeLocation(SceneManager.GetActiveScene().name, showLoadingText);
+            }
+            else
+            {
+                this.BeginChangeLocationNoSave(SceneManager.GetActiveScene().name);
+            }
             // The game is resumed so that a reload started from the pause menu does not leave time
             // stopped.
             GamePauser.Instance.Resume();

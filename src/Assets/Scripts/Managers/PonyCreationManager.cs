@@ -53,7 +53,7 @@ namespace Assets.Scripts.Managers
             // Слушатели на изменения в Toggle
             RaceButtons[0].onValueChanged.AddListener(delegate (bool value)
             {
-                ponyToCreate.SetRace(Race.Horse);
+                ponyToCreate.SetRace(Race.Earth);
             });
             RaceButtons[1].onValueChanged.AddListener(delegate (bool value)
             {

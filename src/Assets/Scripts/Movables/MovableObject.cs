@@ -1,7 +1,5 @@
-using Assets.Plugins.RichUnity.ObjectMovement;
 using Assets.Scripts.Managers;
-using Assets.Scripts.Projection;
-using Assets.Scripts.Save.Data.FurnitureData;
+using static Assets.Scripts.Save.Data.FurnitureData;
 using UnityEngine;
 
 namespace Assets.Scripts.Movables

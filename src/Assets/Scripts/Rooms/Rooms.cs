@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Plugins.RichUnity.Cameras;
 using Assets.Plugins.RichUnity.Save;
 using Assets.Plugins.RichUnity.Types.SelectableComponents;
-using Assets.Plugins.RichUnity.Types.SelectableComponents.ComponentSelectors;
 using Assets.Scripts.Save;
 using Assets.Scripts.Save.Data;
 using Assets.Scripts.Selectables;

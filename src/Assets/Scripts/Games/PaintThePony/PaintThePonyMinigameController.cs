@@ -2,7 +2,6 @@ using System.Linq;
 using Assets.Plugins.RichUnity.Audio;
 using Assets.Plugins.RichUnity.Lerps;
 using Assets.Plugins.RichUnity.Properties;
-using Assets.Plugins.RichUnity.ResourceManaging;
 using Assets.Plugins.RichUnity.Spawners;
 using Assets.Scripts.Games.PaintThePony.Fielding;
 using Assets.Scripts.UI.Minigames;

@@ -1,10 +1,8 @@
 using Assets.Plugins.RichUnity.Cameras;
 using Assets.Plugins.RichUnity.Save.Data;
 using Assets.Plugins.RichUnity.UI;
-using Assets.Scripts.Audio.PonyVoices;
 using Assets.Scripts.Coins;
 using Assets.Scripts.Colorizables;
-using Assets.Scripts.Input.Mouse.Controllers;
 using Assets.Scripts.Managers;
 using System;
 using System.Linq;

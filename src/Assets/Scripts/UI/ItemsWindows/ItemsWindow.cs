@@ -4,7 +4,7 @@ using Assets.Plugins.RichUnity.UI;
 using Assets.Scripts.Coins;
 using Assets.Scripts.Items;
 using Assets.Scripts.Managers;
-using Assets.Scripts.Save.Data.InventoryData;
+using static Assets.Scripts.Save.Data.InventoryData;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Assets.Plugins.RichUnity.UI;
 using Assets.Scripts.Items;
 using Assets.Scripts.Managers;
-using Assets.Scripts.Save.Data.InventoryData;
+using static Assets.Scripts.Save.Data.InventoryData;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.ItemsWindows

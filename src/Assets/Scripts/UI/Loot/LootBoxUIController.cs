@@ -6,7 +6,7 @@ using Assets.Scripts.Loot.LootBoxes;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Save;
 using Assets.Scripts.Save.Data;
-using Assets.Scripts.Save.Data.InventoryData;
+using static Assets.Scripts.Save.Data.InventoryData;
 using Assets.Scripts.Save.DataLoaders;
 using Assets.Scripts.Selectables;
 using Assets.Scripts.UI.Loot;

@@ -1,7 +1,6 @@
 using Assets.Plugins.RichUnity.Lerps;
 using SmartLocalization;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Minigames

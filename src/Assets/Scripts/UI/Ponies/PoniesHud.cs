@@ -7,6 +7,7 @@ using UnityEngine.UI;
 
 namespace Assets.Scripts.UI.Ponies
 {
+  using Pony = global::Ponies.Pony;
   /// <summary>
   /// Lays out a centred row of pony portraits and handles the resurrect and paradise prompts.
   /// </summary>

@@ -119,7 +119,7 @@ namespace Assets.Scripts.UI.Ponies
 				// Mood.Death shows the crying face. The death face is kept for State.Death.
 				if (mood == Mood.Death) {
 					ActivateFace(CryFace);
-				} else if (mood == Mood.Sad) {
+				} else if (mood == Mood.Bad) {
 					ActivateFace(SadFace);
 				} else if (mood == Mood.Normal) {
 					ActivateFace(PokerFace);
