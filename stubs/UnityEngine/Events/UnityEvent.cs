@@ -1,0 +1,73 @@
+// Stand-in for the Unity engine: UnityEngine.Events (UnityAction delegates and UnityEvent lists of listeners),
+// written from the game's calls. Listeners live in a [Serializable] list, so Instantiate copies and re-binds them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public class UnityEvent
+    {
+        private List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            listeners.Add(call);
+        }
+
+        /// <summary>Removes every registration of the call.</summary>
+        public void RemoveListener(UnityAction call)
+        {
+            listeners.RemoveAll(listener => listener == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        /// <summary>Calls the listeners registered when the call starts, in the order they were added.</summary>
+        public void Invoke()
+        {
+            foreach (UnityAction listener in listeners.ToArray())
+            {
+                listener();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            listeners.Add(call);
+        }
+
+        /// <summary>Removes every registration of the call.</summary>
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            listeners.RemoveAll(listener => listener == call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        /// <summary>Calls the listeners registered when the call starts, in the order they were added.</summary>
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> listener in listeners.ToArray())
+            {
+                listener(arg0);
+            }
+        }
+    }
+}
