@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 using Assets.Plugins.RichUnity.Save.Data;
 using UnityEngine;
@@ -129,6 +130,17 @@ namespace Assets.Plugins.RichUnity.Save
             if (typeInfo.Kind != JsonTypeInfoKind.Object)
             {
                 return;
+            }
+
+            // A field of a base class may hold a derived record (a food item in a list of play items): the record
+            // keeps its class, written as "$type".
+            foreach (Type derived in typeInfo.Type.Assembly.GetTypes())
+            {
+                if (derived.IsSubclassOf(typeInfo.Type) && !derived.IsAbstract && typeInfo.Type.IsDefined(typeof(SerializableAttribute)))
+                {
+                    typeInfo.PolymorphismOptions = typeInfo.PolymorphismOptions ?? new JsonPolymorphismOptions();
+                    typeInfo.PolymorphismOptions.DerivedTypes.Add(new JsonDerivedType(derived, derived.FullName));
+                }
             }
 
             typeInfo.Properties.Clear();
