@@ -30,12 +30,16 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
-        /// <summary>Calls the listeners registered when the call starts, in the order they were added.</summary>
+        /// <summary>Calls the listeners registered when the call starts, in the order they were added; a listener
+        /// whose target object has been destroyed is skipped.</summary>
         public void Invoke()
         {
             foreach (UnityAction listener in listeners.ToArray())
             {
-                listener();
+                if (!(listener.Target is Object target) || target != null)
+                {
+                    listener();
+                }
             }
         }
     }
@@ -61,12 +65,16 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
-        /// <summary>Calls the listeners registered when the call starts, in the order they were added.</summary>
+        /// <summary>Calls the listeners registered when the call starts, in the order they were added; a listener
+        /// whose target object has been destroyed is skipped.</summary>
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> listener in listeners.ToArray())
             {
-                listener(arg0);
+                if (!(listener.Target is Object target) || target != null)
+                {
+                    listener(arg0);
+                }
             }
         }
     }

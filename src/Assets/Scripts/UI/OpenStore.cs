@@ -14,14 +14,14 @@ namespace Assets.Scripts.UI
     {
       // Clears the current selection first, ignoring its allowance, so it cannot interfere with
       // the store.
-      SelectedManager.Instance.Selected.UnselectIgnoringAllowance();
+      SelectedManager.Instance.Selected?.UnselectIgnoringAllowance();
       PlayItemsWindow.Instance.SetFoodType();
       PlayItemsWindow.Instance.OpenAsStore();
     }
 
     public void OpenToyStore()
     {
-      SelectedManager.Instance.Selected.UnselectIgnoringAllowance();
+      SelectedManager.Instance.Selected?.UnselectIgnoringAllowance();
       PlayItemsWindow.Instance.SetToyType();
       PlayItemsWindow.Instance.OpenAsStore();
     }
