@@ -87,7 +87,18 @@ namespace UnityEngine
             while (!c.done)
             {
                 IEnumerator top = c.stack.Peek();
-                if (!top.MoveNext())
+                bool moved;
+                try
+                {
+                    moved = top.MoveNext();
+                }
+                catch (System.Exception exception)
+                {
+                    Engine.Log(exception);
+                    c.done = true;
+                    return;
+                }
+                if (!moved)
                 {
                     c.stack.Pop();
                     c.done |= c.stack.Count == 0;

@@ -124,6 +124,7 @@ namespace UnityEngine
             Input.Reset();
             SceneManager.Reset();
             Application.Reset();
+            Errors.Clear();
         }
 
         internal static void Register(GameObject go)
@@ -203,7 +204,17 @@ namespace UnityEngine
             return method;
         }
 
-        /// <summary>Calls the named method on the component if it has one; its exceptions propagate unwrapped.</summary>
+        /// <summary>What scripts threw during messages and coroutines: logged and kept here, and the frame goes
+        /// on with the next script, as the player does.</summary>
+        public static readonly List<Exception> Errors = new List<Exception>();
+
+        internal static void Log(Exception exception)
+        {
+            Errors.Add(exception);
+            Console.Error.WriteLine(exception);
+        }
+
+        /// <summary>Calls the named method on the component if it has one; an exception is logged.</summary>
         internal static object Send(Component c, string name, object value = null)
         {
             MethodInfo method = FindMethod(c.GetType(), name);
@@ -212,7 +223,15 @@ namespace UnityEngine
                 return null;
             }
             object[] args = method.GetParameters().Length == 1 ? new[] { value } : null;
-            return method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
+            try
+            {
+                return method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
+            }
+            catch (Exception exception)
+            {
+                Log(exception);
+                return null;
+            }
         }
 
         private static void RunStarts()
