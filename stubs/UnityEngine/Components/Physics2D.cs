@@ -112,6 +112,16 @@ namespace UnityEngine
     public class Joint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
+
+        /// <summary>No physics runs here: a joint that holds its body to a point in the world (no connected body)
+        /// puts the body on that point at each fixed step, so a dragged object follows the pointer.</summary>
+        protected void HoldAt(Vector2 point)
+        {
+            if (connectedBody == null)
+            {
+                transform.position = new Vector3(point.x, point.y, transform.position.z);
+            }
+        }
     }
 
     public class AnchoredJoint2D : Joint2D
@@ -147,11 +157,21 @@ namespace UnityEngine
         public float distance = 1f;
         public float dampingRatio;
         public float frequency;
+
+        private void FixedUpdate()
+        {
+            HoldAt(connectedAnchor);
+        }
     }
 
     public class TargetJoint2D : Joint2D
     {
         public Vector2 target;
+
+        private void FixedUpdate()
+        {
+            HoldAt(target);
+        }
     }
 
     /// <summary>Any 3D shape; the engine sends OnTriggerEnter(Collider) / OnTriggerExit(Collider).</summary>
