@@ -48,6 +48,7 @@ namespace Example
             SceneManager.Register(LootBoxScene.Name, LootBoxScene.Build);
             SceneManager.Register(MinigameScenes.JumpingPony, MinigameScenes.BuildJumpingPony);
             SceneManager.Register(MinigameScenes.PaintThePony, MinigameScenes.BuildPaintThePony);
+            SceneManager.Register(MineScene.Name, MineScene.Build);
 
             SceneManager.LoadScene(MainMenuScene.Name);
             Engine.Step(FrameTime);

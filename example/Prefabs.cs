@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Plugins.RichUnity.Audio;
 using Assets.Plugins.RichUnity.Lerps;
+using Assets.Plugins.RichUnity.ParticleSystems;
 using Assets.Plugins.RichUnity.Properties;
 using Assets.Plugins.RichUnity.Save.Data;
 using Assets.Plugins.RichUnity.Utils;
@@ -70,6 +71,29 @@ namespace Example
             {
                 item.GetComponent<Diaper>().DirtySprite = Make.Sprite("DiaperDirty");
                 item.GetComponent<Diaper>().DiaperDirty = dirtyDiaper.gameObject;
+                // Let go on a pony, it is put on.
+                item.GetComponent<DraggableItem>().OnDragEndEvent.AddListener(item.GetComponent<Diaper>().PutOn);
+            });
+            ItemDescription nipple = Toy<Nipple>("Nipple", 0, false, item =>
+            {
+                item.AddComponent<Animator>().enabled = false;
+                var pacifier = item.GetComponent<Nipple>();
+                pacifier.nippleSoundBundle = Make.Sounds(item, "Suck", 2);
+                // Let go on a pony, it goes into the mouth; taken, it comes out.
+                item.GetComponent<DraggableItem>().OnDragEndEvent.AddListener(pacifier.StartSuck);
+                item.GetComponent<DraggableItem>().OnDragBeginEvent.AddListener(pacifier.StopSuck);
+            });
+            ItemDescription beanbag = Toy<Beanbag>("Beanbag", 0, false);
+            ItemDescription flowers = Toy<ValentineFlowers>("ValentineFlowers", 0, false, item =>
+            {
+                var petals = Make.Object<BurstPS>("Petals", item.transform);
+                petals.gameObject.AddComponent<ParticleSystem>();
+                item.GetComponent<ValentineFlowers>().BurstPS = petals;
+            });
+            ItemDescription spinner = Toy<Spinner>("Spinner", 0, false, item =>
+            {
+                Make.Renderer("Blades", item.transform);
+                item.GetComponent<Spinner>().centerPart = Make.Sprite("SpinnerCenter");
             });
 
             Foods = new List<ItemDescription> { Food("Apple", 10, 2, 3), Food("Carrot", 15, 2, 3), Food("Cake", 30, 4, 4) };
@@ -79,10 +103,10 @@ namespace Example
             PlayItems.AddRange(Foods);
             PlayItems.AddRange(Potions);
             PlayItems.AddRange(Toys);
-            PlayItems.AddRange(new[] { shit, vomitPuddle, dirtyDiaper });
+            PlayItems.AddRange(new[] { shit, vomitPuddle, dirtyDiaper, nipple, beanbag, flowers, spinner });
 
             CollisionBadArea = Engine.Prefab(() => Make.Renderer("CollisionBadArea", null, false).gameObject);
-            Furniture = new List<FurniturePiece> { Piece("Chair", 100, 2f, true), Piece("Table", 150, 3f, false), Piece("Lamp", 80, 1f, false) };
+            Furniture = new List<FurniturePiece> { Piece("Chair", 100, 2f, true), Piece("Table", 150, 3f, false), Piece("Lamp", 80, 1f, false), WindowPiece("Window", 120) };
 
             Thermometer = Engine.Prefab(() => Make.Renderer("Thermometer", null).gameObject);
             PropertyIcon = Engine.Prefab(BuildPropertyIcon);
@@ -198,6 +222,20 @@ namespace Example
             }).GetComponent<FurniturePiece>();
         }
 
+        /// <summary>
+        /// A window hangs on the back wall (layer "Window", which the wall's slots let in): it is placed
+        /// at the slot before the camera and steps from slot to slot.
+        /// </summary>
+        private static FurniturePiece WindowPiece(string name, int price)
+        {
+            FurniturePiece window = Piece(name, price, 4f, false);
+            window.transform.position = new Vector3(0f, 2f, 9.5f);
+            Transform volume = window.transform.Find("Volume");
+            window.gameObject.layer = volume.gameObject.layer = LayerMask.NameToLayer("Window");
+            volume.GetComponent<MovableObject>().MovementDistance = 10;
+            return window;
+        }
+
         private static GameObject BuildVomit(PlayItem puddle)
         {
             GameObject vomit = Make.Renderer("Vomit", null).gameObject;
@@ -206,6 +244,10 @@ namespace Example
             vomit.AddComponent<Animator>().enabled = false;
             vomit.AddComponent<SoundSource>().SoundClip = Make.Clip("Splat");
             vomit.AddComponent<Vomit>().PlayableVomit = puddle;
+            // The splash clip, played once the Animator is on, ends with its OnBreakEnd event.
+            var clipEnd = vomit.AddComponent<AnimationEvent>();
+            clipEnd.Method = "OnBreakEnd";
+            clipEnd.Time = 0.5f;
             return vomit;
         }
 
@@ -219,6 +261,10 @@ namespace Example
             icon.SatietyIcons = Make.Sprites("Satiety", 2);
             icon.HygieneIcons = Make.Sprites("Hygiene", 2);
             icon.FunIcons = Make.Sprites("Fun", 2);
+            // The icon's clip floats it up and ends with its Disable event.
+            var clipEnd = icon.gameObject.AddComponent<AnimationEvent>();
+            clipEnd.Method = "Disable";
+            clipEnd.Time = 1f;
             return icon.gameObject;
         }
 
@@ -386,6 +432,13 @@ namespace Example
             coin.Value = 1;
             coin.TakeOffSpeed = 0.05f;
             coin.RotationNumber = 2;
+            // The spin clip (0.4 s, looping) ends each turn with its OnRotationHappened event.
+            for (int turn = 1; turn <= coin.RotationNumber; turn++)
+            {
+                var turnEnd = coin.gameObject.AddComponent<AnimationEvent>();
+                turnEnd.Method = "OnRotationHappened";
+                turnEnd.Time = 0.4f * turn;
+            }
             return coin.gameObject;
         }
 
@@ -495,7 +548,10 @@ namespace Example
             return element;
         }
 
-        /// <summary>A back wall has one mesh for each window layout, named by which slots hold a window.</summary>
+        /// <summary>
+        /// A back wall has one mesh for each window layout, named by which slots hold a window; its
+        /// slots stand 10 apart.
+        /// </summary>
         public static BackWall Wall(Transform parent)
         {
             var wall = RoomElement<BackWall>("BackWall", parent, false);
@@ -503,6 +559,15 @@ namespace Example
             foreach (string layout in new[] { "000", "001", "010", "011", "100", "101", "110", "111" })
             {
                 Make.Object<SpriteMeshRenderer>(layout, meshes.transform, false).BeginColor = Color.white;
+            }
+            var positions = new[] { WindowSlot.WindowPositions.Left, WindowSlot.WindowPositions.Center, WindowSlot.WindowPositions.Right };
+            for (int i = 0; i < positions.Length; i++)
+            {
+                var slot = Make.Object<WindowSlot>("WindowSlot" + positions[i], wall.transform);
+                slot.transform.localPosition = new Vector3(10f * (i - 1), 2f, 0f);
+                slot.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+                slot.BackWall = wall;
+                slot.WindowPosition = positions[i];
             }
             return wall;
         }
@@ -512,6 +577,7 @@ namespace Example
         {
             GameObject wall = Make.Object(name, parent);
             GameObject body = Make.Object("Body", wall.transform);
+            body.AddComponent<Collider2D>();
             Make.Renderer("Back", body.transform);
             Make.Renderer("Front", body.transform);
             return wall;

@@ -9,7 +9,9 @@ using Assets.Scripts.Ads;
 using Assets.Scripts.Cameras;
 using Assets.Scripts.Coins;
 using Assets.Scripts.Colorizables;
+using Assets.Scripts.InWorldUI;
 using Assets.Scripts.Items;
+using Assets.Scripts.LocationChange;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Movables;
 using Assets.Scripts.Patterns;
@@ -43,9 +45,14 @@ namespace Example.Scenes
         public static Button FoodStoreButton;
         public static Button ToyStoreButton;
         public static Button FurnitureStoreButton;
+        public static Button FurnitureInventoryButton;
         public static Button MinigamesButton;
+        public static Button MineButton;
+        public static Button NewPonyButton;
         public static GamePauser Pauser;
         public static Button ResumeButton;
+        public static Collider2D Toilet;
+        public static Fireplace Fireplace;
 
         public static void Build()
         {
@@ -56,6 +63,8 @@ namespace Example.Scenes
             Transform canvas = Make.Object<CanvasScaler>("Canvas").transform;
             BuildColorChanging(canvas);
             BuildRooms(canvas);
+            BuildToilet();
+            BuildFireplace();
             BuildZoom(canvas);
             BuildGrabPointer();
 
@@ -170,6 +179,9 @@ namespace Example.Scenes
             var selectable = wall.AddComponent<SelectableObjectEvent>();
             selectable.OnSelectEvent.AddListener(enabler.StateOn);
             selectable.OnUnselectEvent.AddListener(enabler.StateOff);
+            // The build question belongs to the selected end wall: it closes when the wall is
+            // unselected, as building a room does.
+            selectable.OnUnselectEvent.AddListener(RoomsBuilder.QuestionLerper.Decrease);
             return wall;
         }
 
@@ -187,6 +199,32 @@ namespace Example.Scenes
             room.BackWall.LeftWall = leftWall;
             room.BackWall.RightWall = rightWall;
             return room;
+        }
+
+        /// <summary>A toilet in the left room: poop dropped into it is disposed of.</summary>
+        private static void BuildToilet()
+        {
+            Toilet = Make.Renderer("Toilet", null).gameObject.AddComponent<Collider2D>();
+            Toilet.isTrigger = true;
+            Toilet.tag = "Toilet";
+            Toilet.transform.position = new Vector3(-26f, -3f, PonyConstants.PlayLayerZ);
+        }
+
+        /// <summary>
+        /// A fireplace in the right room: its button lights and puts out the fire; the warm area is
+        /// part of the fire, so it is off while the fire is.
+        /// </summary>
+        private static void BuildFireplace()
+        {
+            Fireplace = Make.Renderer("Fireplace", null).gameObject.AddComponent<Fireplace>();
+            Fireplace.transform.position = new Vector3(34f, -1f, 9f);
+            Fireplace.UseButton = Make.Renderer("UseButton", Fireplace.transform).gameObject.AddComponent<InWorldButton>();
+            Fireplace.UseButton.gameObject.AddComponent<Collider2D>();
+            Fireplace.UseButton.gameObject.AddComponent<SoundInWorldButton>().SoundClip = Make.Clip("Click");
+            Fireplace.Fire = Make.Renderer("Fire", Fireplace.transform, false).gameObject;
+            Fireplace.Fire.AddComponent<SoundSource>().SoundClip = Make.Clip("Fire", 3f);
+            var area = Make.Object<FireplaceArea>("Area", Fireplace.Fire.transform);
+            area.gameObject.AddComponent<Collider2D>().isTrigger = true;
         }
 
         private static void BuildZoom(Transform canvas)
@@ -260,6 +298,7 @@ namespace Example.Scenes
             FoodStoreButton = Make.Button("FoodStoreButton", store.transform, store.OpenFoodStore);
             ToyStoreButton = Make.Button("ToyStoreButton", store.transform, store.OpenToyStore);
             FurnitureStoreButton = Make.Button("FurnitureStoreButton", store.transform, furnitureWindow.OpenAsStore);
+            FurnitureInventoryButton = Make.Button("FurnitureInventoryButton", store.transform, furnitureWindow.OpenAsInventory);
         }
 
         /// <summary>A store / inventory window: its Lerper shows it, the buy button's label greys out when unaffordable.</summary>
@@ -294,6 +333,9 @@ namespace Example.Scenes
             hud.PonyPortrainsTransform = Make.Object<ToggleGroup>("Portraits", hud.transform).transform;
             hud.PonyPortrainsTransform.GetComponent<ToggleGroup>().allowSwitchOff = true;
             hud.PortraitsOffsetX = 120f;
+            NewPonyButton = Make.Button("NewPonyButton", hud.transform);
+            var newPony = NewPonyButton.gameObject.AddComponent<LocationChangeProxy>();
+            NewPonyButton.onClick.AddListener(() => newPony.ChangeLocation(PonyCreationScene.Name));
 
             hud.PonyHud = Make.Object<PonyHud>("PonyHud", hud.transform);
             Make.Lerper(hud.PonyHud.gameObject);
@@ -329,6 +371,10 @@ namespace Example.Scenes
             menu.DistanceBetweenCells = new Vector2(220f, 0f);
             menu.MinigameTitles = new[] { "Jumping Pony", "Paint the Pony" };
             MinigamesButton = menu.OpenMinigamesMenuButton;
+
+            MineButton = Make.Button("MineButton", canvas);
+            var mine = MineButton.gameObject.AddComponent<LocationChangeProxy>();
+            MineButton.onClick.AddListener(() => mine.ChangeLocation(MineScene.Name));
         }
 
         /// <summary>The pause button opens the options menu; Resume closes it.</summary>

@@ -37,7 +37,7 @@ namespace Example.Scenes
         /// </summary>
         public static readonly string[] GameDataScenes =
         {
-            HomeScene.Name, LootBoxScene.Name, MinigameScenes.JumpingPony, MinigameScenes.PaintThePony,
+            HomeScene.Name, LootBoxScene.Name, MinigameScenes.JumpingPony, MinigameScenes.PaintThePony, MineScene.Name,
         };
 
         public static Button PlayButton;
@@ -45,6 +45,12 @@ namespace Example.Scenes
         public static DailyBonusController DailyBonus;
         public static Button ResetGameButton;
         public static Button ResetGameYesButton;
+        public static Button LanguageButton;
+        public static Button MusicButton;
+        public static Button SoundButton;
+        public static Button ExitButton;
+        public static Button LinkButton;
+        public static Text Logo;
 
         public static void Build()
         {
@@ -60,6 +66,11 @@ namespace Example.Scenes
             GameObject menu = Make.Object("Menu", canvas);
             Lerper menuLerper = Make.Lerper(menu, 1f);
 
+            Logo = Make.Text("Logo", menu.transform);
+            var logo = Logo.gameObject.AddComponent<Logo>();
+            logo.localizedKey = "MainMenu.Logo";
+            logo.desktopLocalizedKey = "MainMenu.LogoDesktop";
+
             PlayButton = Make.Button("PlayButton", menu.transform);
             PlayButton.gameObject.AddComponent<MainMenuPlayButton>().MainMenuLerper = menuLerper;
             PlayButton.gameObject.AddComponent<LocationChangeProxy>();
@@ -70,12 +81,15 @@ namespace Example.Scenes
             openLootBox.AnimationLerper = Make.Lerper(LootBoxButton.gameObject);
 
             GameObject options = Make.Object("Options", menu.transform);
-            TextButton<ChangeLanguageButton>("LanguageButton", options.transform);
-            TextButton<ChangeMusicButton>("MusicButton", options.transform);
-            TextButton<ChangeSoundButton>("SoundButton", options.transform);
+            LanguageButton = TextButton<ChangeLanguageButton>("LanguageButton", options.transform);
+            MusicButton = TextButton<ChangeMusicButton>("MusicButton", options.transform);
+            SoundButton = TextButton<ChangeSoundButton>("SoundButton", options.transform);
             ResetGameButton = TextButton<ResetGameButton>("ResetGameButton", options.transform);
             ResetGameYesButton = Make.Button("ResetGameYesButton", options.transform, ResetGameButton.GetComponent<ResetGameButton>().ResetGame);
-            Make.Button("ExitButton", options.transform).gameObject.AddComponent<AppExitButton>();
+            ExitButton = Make.Button("ExitButton", options.transform);
+            ExitButton.gameObject.AddComponent<AppExitButton>();
+            LinkButton = Make.Button("MoreGamesButton", options.transform);
+            LinkButton.gameObject.AddComponent<FollowLinkButton>().Link = "https://example.com/ponies/more-games";
 
             BuildDailyBonus(canvas);
 

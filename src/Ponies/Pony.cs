@@ -392,7 +392,7 @@ namespace Ponies
                 if (draggablePony != null &&
                     draggablePony.Pony == this)
                 {
-                    GrabPointer.Instance.End();
+                    draggablePony.End();
                 }
 
                 // Relies on Unity's "(Clone)" naming for the body instantiated from Bodies[age]. A
@@ -430,6 +430,11 @@ namespace Ponies
         {
             if (newState == State.Death)
             {
+                // A pet dying asleep wakes first, so its sleep timers are back in place when it is
+                // revived.
+                if (ponyData.state == State.Sleep)
+                    StopSleep();
+
                 // The death animation scream only plays on the transition into death, not when a
                 // pet loaded as already dead is set to Death again.
                 Die(ponyData.state != State.Death);

@@ -44,7 +44,7 @@ namespace Ponies
             var ind = GetPonyIndex(pony);
 
             // Before the first ShowPhrase the list is empty, so hiding does nothing.
-            if (phrases.Count > ind)
+            if (ind >= 0)
             {
                 phrases[ind].Hide();
             }
@@ -72,8 +72,9 @@ namespace Ponies
 
         int GetPonyIndex(Pony p)
         {
-            // Returns -1 for a pony not in the manager's list.
-            return PoniesManager.Instance.Ponies.IndexOf(p);
+            // Returns -1 for a pony without a label. Labels are found by their pony, as the
+            // manager's list shrinks when a pony is buried.
+            return phrases.FindIndex(phrase => phrase.target == p);
         }
     }
 }

@@ -98,5 +98,17 @@ namespace Assets.Scripts.Ads
         public void onRewardedVideoFinished(double amount, string name)
         {
         }
+
+        /// <summary>
+        /// One RubyValue unit is granted only for a finished video; the game resumes either way.
+        /// </summary>
+        public void onRewardedVideoClosed(bool finished)
+        {
+            if (finished)
+            {
+                MasterOfCoin.Instance.RubyValue.AddValue(1);
+            }
+            GamePauser.Instance.Resume();
+        }
     }
 }

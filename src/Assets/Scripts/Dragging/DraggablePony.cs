@@ -75,15 +75,12 @@ namespace Assets.Scripts.Dragging
 
         public override void OnDragEnd()
         {
-            if(CanDrag)
+            Pony.CanFly = true;
+            TargetJoint.enabled = false;
+            GrabPointer.Instance.End();
+            if (GameStateManager.Instance != null)
             {
-                Pony.CanFly = true;
-                TargetJoint.enabled = false;
-                GrabPointer.Instance.End();
-                if (GameStateManager.Instance != null)
-                {
-                    GameStateManager.Instance.State = GameStateManager.States.Play;
-                }
+                GameStateManager.Instance.State = GameStateManager.States.Play;
             }
         }
     }

@@ -51,12 +51,12 @@ namespace Assets.Scripts.MineWork
             {
                 Hardness.StartValue = mineWorkData.CurrentOreHardness;
 
-                // This maps remaining hardness to a stage. For example, with 4 conditions, max 100
-                // and saved 60: 4 - (int)2.4 - 1 = 1.
+                // This maps remaining hardness to the stage it had when reached: n - ceil(h * n / max).
+                // For example, with 4 conditions, max 100 and saved 60: 4 - 3 = 1; saved 50: 4 - 2 = 2.
                 CurrentConditionIndex = Conditions.Length
-                    - (int)(((float)Hardness.StartValue / Hardness.MaxValue) * Conditions.Length) - 1;
+                    - (Hardness.StartValue * Conditions.Length + Hardness.MaxValue - 1) / Hardness.MaxValue;
 
-                // This guards the index when the saved hardness is at or above the maximum.
+                // This guards the index when the saved hardness is above the maximum.
                 if (CurrentConditionIndex < 0)
                     CurrentConditionIndex = 0;
 

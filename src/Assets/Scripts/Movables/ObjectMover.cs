@@ -86,7 +86,12 @@ namespace Assets.Scripts.Movables
 
             if (ObjectToMove != null)
             {
+                // The window a new piece was placed from belongs to the new piece, not to the one
+                // put back here.
+                FurnitureWindow furnitureWindow = FurnitureWindow;
+                FurnitureWindow = null;
                 EndMovement(true);
+                FurnitureWindow = furnitureWindow;
             }
 
             ObjectToMove = movableObject;

@@ -10,12 +10,17 @@ namespace Assets.Scripts.Patterns
     {
         public int PatternIndex;
         /// <summary>
-        /// Denying the change also puts back the pattern shown when the session began.
+        /// Denying the change also puts back the pattern shown when the session began, and closes
+        /// the pattern editor without charging.
         /// </summary>
         public override void OnColorDeny()
         {
             base.OnColorDeny();
             SetPattern(PatternChanger.Instance.BeginPatternIndex);
+            // With both price labels hidden, End closes the editor charging nothing.
+            PatternChanger.Instance.ColorPriceText.gameObject.SetActive(false);
+            PatternChanger.Instance.PatternPriceText.gameObject.SetActive(false);
+            PatternChanger.Instance.End();
         }
 
         public abstract Sprite Sprite { get; set; }

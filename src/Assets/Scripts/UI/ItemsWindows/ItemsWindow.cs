@@ -92,7 +92,9 @@ namespace Assets.Scripts.UI.ItemsWindows
             // The coin value is truncated to int before comparing with the price.
             BuyButton.interactable = (int)MasterOfCoin.Instance.CoinValue >= ItemDescriptions[CurrentObjectIndex].Price;
 
-            Text tt = BuyButton.GetComponentInChildren<Text>();
+            // The buy button is hidden while the window is an inventory, so its label is found
+            // among inactive objects too.
+            Text tt = BuyButton.GetComponentInChildren<Text>(true);
             // The font switcher is given true when the item cannot be afforded.
             tt.GetComponent<TextFontSwitcher>().SetFont(!BuyButton.interactable);
         }
