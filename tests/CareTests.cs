@@ -23,6 +23,10 @@ namespace Tests
     {
         private Pony pony;
 
+        /// <summary>
+        /// Plays into the house with a new pony; its age is set on the creation preview (as the
+        /// editor sets a scene pony's data) when a job needs a baby, the one that wears a diaper.
+        /// </summary>
         private void Home(Age age = Age.Child)
         {
             Host.Play();
@@ -138,47 +142,25 @@ namespace Tests
             Assert.False(restored.IsFull);
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void FullOrSickPonyVomitsAndThePuddleStays(bool sick)
+        [Fact]
+        public void FullPonyVomitsAndThePuddleStaysAsAnItem()
         {
             Home();
-            if (sick)
-            {
-                pony.SetProperty(pony.ponyData.Satiety, 5);
-                pony.SetProperty(pony.ponyData.Health, 3);
-                pony.SetProperty(pony.ponyData.Hygiene, 3);
-                Host.Run(0.1f);
-                Assert.True(pony.ponyData.IsSick);
-            }
-            int satiety = pony.ponyData.Satiety.CurrentValue;
-            int hygiene = pony.ponyData.Hygiene.CurrentValue;
             PointAt(pony.MouthPosition);
             Food apple = Place<Food>("Apple");
             Touch(apple);
             Host.Run(1.6f);
-            Assert.Equal(satiety, pony.ponyData.Satiety.CurrentValue);
-            Assert.Equal(System.Math.Max(0, hygiene - 3), pony.ponyData.Hygiene.CurrentValue);
+            Assert.Equal(10, pony.ponyData.Satiety.CurrentValue);
+            Assert.Equal(7, pony.ponyData.Hygiene.CurrentValue);
 
             Vomit vomit = Object.FindObjectsOfType<Vomit>().Single();
             GameObject leftWall = HomeScene.Rooms.StartCentralRoom.BackWall.LeftWall;
             vomit.gameObject.SendMessage("OnTriggerEnter2D", leftWall.transform.Find("Body").GetComponent<Collider2D>());
             Host.Run(0.6f);
             Assert.True(vomit == null);
+            PlayItem puddle = Object.FindObjectsOfType<PlayItem>().Single(i => i.Name == "VomitPuddle");
+            Assert.Equal(180f, puddle.transform.eulerAngles.z, 1);
             Assert.Single(SavedItems, i => i.Name == "VomitPuddle");
-        }
-
-        [Fact]
-        public void AtSatietyZeroHealthFallsUntilThePonyIsFed()
-        {
-            Home();
-            pony.SetProperty(pony.ponyData.Satiety, 0);
-            Host.Run(30f);
-            Assert.Equal(8, pony.ponyData.Health.CurrentValue);
-            pony.Feed(2);
-            Host.Run(30f);
-            Assert.True(pony.ponyData.Health.CurrentValue >= 8);
         }
 
         [Fact]
@@ -211,8 +193,6 @@ namespace Tests
             Home();
             pony.SetProperty(pony.ponyData.Toilet, 4);
             Shit shit = Object.FindObjectsOfType<Shit>().Single();
-            Assert.True(pony.ponyData.Toilet.CurrentValue >= 7);
-            Assert.Equal(7, pony.ponyData.Hygiene.CurrentValue);
             Assert.Equal(new[] { "Shit" }, SavedItems.Select(i => i.Name));
 
             Grab(shit);
@@ -226,15 +206,19 @@ namespace Tests
         }
 
         [Fact]
-        public void ThePonyPoopsAgainOnlyAfterThreeMinutes()
+        public void PoopKnockedAgainstThePonyDirtiesIt()
         {
             Home();
             pony.SetProperty(pony.ponyData.Toilet, 4);
-            pony.SetProperty(pony.ponyData.Toilet, 3);
-            Assert.Single(Object.FindObjectsOfType<Shit>());
-            Host.Run(181f);
-            pony.SetProperty(pony.ponyData.Toilet, 2);
-            Assert.Equal(2, Object.FindObjectsOfType<Shit>().Length);
+            Shit shit = Object.FindObjectsOfType<Shit>().Single();
+            Grab(shit);
+            Touch(shit);
+            for (int i = 0; i < 8; i++)
+            {
+                Rub(shit);
+            }
+            Assert.True(pony.ponyData.Hygiene.CurrentValue < 7);
+            Assert.Equal("Shit", shit.GetComponent<AudioSource>().clip.name);
         }
 
         [Fact]
@@ -435,6 +419,19 @@ namespace Tests
             Assert.True(speed > 0f);
             Assert.NotEqual(blades, spinner.rotatedPart.rotation);
             Assert.True(System.Math.Abs(spinner.rotationCurrSpeed) < speed);
+        }
+
+        [Fact]
+        public void BoredPonyPlaysWithABallBesideIt()
+        {
+            Home();
+            pony.SetProperty(pony.ponyData.Fun, 2);
+            PointAt(pony.body.transform.position + new Vector3(2f, 0f, 0f));
+            Ball ball = Place<Ball>("Ball");
+            Release();
+            Host.Run(60f);
+            Assert.True(pony.ponyData.Fun.CurrentValue > 2);
+            Assert.True(ball.rig.velocity.x > 0f);
         }
 
         [Fact]

@@ -235,6 +235,9 @@ namespace Tests
             Assert.False(Patterns.UI.activeSelf || ObjectColorChanger.Instance.UI.activeSelf);
             Assert.Equal(60, Coins);
             Assert.Equal(0, Game.RoomsData.CentralRoomData.FloorPatternIndex);
+
+            Tap(floor);
+            Assert.True(Patterns.UI.activeSelf && ObjectColorChanger.Instance.UI.activeSelf);
         }
 
         [Fact]

@@ -319,7 +319,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EditorPricesAreScaledAndCutToWholeCoinsTheColourFeeIsWholeAndTooFewCoinsRefuseApply()
+        public void EditorPricesAreScaledAndCutTheColourFeeIsWholeNextStopsAtTheEndAndTooFewCoinsRefuseApply()
         {
             EnterHome();
             Pony pony = FirstPony;
@@ -339,6 +339,8 @@ namespace Tests
             Assert.Equal(100, MasterOfCoin.Instance.CoinValue.CurrentValue);
             Host.Click(editor.PrevEarringsButton);
             Assert.Equal("102@", editor.TotalPriceText.text);
+            Host.Click(editor.NextHatButton);
+            Assert.True(pony.body.Hat.gameObject.activeSelf);
             Host.Click(editor.RevertColorButton);
             Assert.Equal("52@", editor.TotalPriceText.text);
             Host.Click(editor.ApplyButton);
@@ -368,7 +370,6 @@ namespace Tests
             pony.CheckLocation();
             pony.AddProperty(pony.ponyData.Rest, -2);
             pony.SleepRequest();
-            talk.isOn = false;
             Host.Click(talk);
             Assert.False(dialog.Window.activeSelf);
             Assert.Null(dialog.pony);

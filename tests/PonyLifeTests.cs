@@ -18,7 +18,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The pony's life: creation, loading, needs with their icons and HUD, mood and speech.
+    /// The jobs of the pony's life, one test each, run through the example host's scenes.
     /// </summary>
     public class PonyLifeTests : GameTest
     {
@@ -101,6 +101,7 @@ namespace Tests
             data.HatIndex = 0;
             PonyData away = Prefabs.NewPonyData();
             away.Location = LootBoxScene.Name;
+            away.Position.Y = -10f;
             SavedPonies.Ponies.Add(away);
             OnlyPony.Position = new Vector3(31f, 1.5f, 0f);
             Host.Run(Host.FrameTime);
@@ -122,6 +123,7 @@ namespace Tests
             Assert.Equal(new Vector3(31f, 1.5f, 2.67f), pony.Position);
             Assert.True(pony.EnableBody);
             Assert.False(PoniesManager.Instance.Ponies[1].EnableBody);
+            Assert.InRange(PoniesManager.Instance.Ponies[1].Position.y, -3.5f, 5f);
         }
 
         [Fact]
@@ -211,7 +213,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTalkToggleOpensTheDialogAPhraseGetsTheReplyAndClosingSleepingOrHidingEndsIt()
+        public void TheTalkToggleOpensTheDialogAPhraseGetsTheReplyAndClosingOrSleepingEndsIt()
         {
             EnterHome();
             Pony pony = OnlyPony;

@@ -1,4 +1,5 @@
 using Assets.Plugins.RichUnity.Cameras;
+using Assets.Scripts.Selectables;
 using UnityEngine;
 
 namespace Assets.Scripts.Colorizables
@@ -72,6 +73,13 @@ namespace Assets.Scripts.Colorizables
             colorizableObject = null;
             ColorPicker.ColorizableObject = null;
             UI.SetActive(false);
+            // An object selected to be recoloured, such as a wall, gives the selection up, so a
+            // tap on it begins a change again.
+            SelectableObjectEvent selectable = changedObject.GetComponent<SelectableObjectEvent>();
+            if (selectable != null)
+            {
+                selectable.UnselectIgnoringAllowance();
+            }
             return changedObject;
         }
     }
