@@ -25,7 +25,7 @@ public class PonyDialogWindowUI : MonoBehaviour
     /// first at its origin.
     /// </summary>
     public Transform PhraseButtonsParent;
-    public float PhraseButtonsSpacing = 60f;
+    private const float PhraseButtonsSpacing = 60f;
 
     /// <summary>
     /// The answer shows where the pony's random phrases do.

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Plugins.RichUnity.Save;
 using Assets.Scripts.Items;
 using Assets.Scripts.Managers;
-using Assets.Scripts.Save.Data;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.ItemsWindows;
 using Example;
@@ -19,7 +17,7 @@ namespace Tests
     /// Caring with items: food, poop, hygiene and diaper, soap and brush, toys, the pacifier, the
     /// fireplace, and items going in and out of the inventory.
     /// </summary>
-    public class CareTests : GameTest
+    public class CareTests : ShopTest
     {
         private Pony pony;
 
@@ -38,7 +36,7 @@ namespace Tests
 
         private static List<PlayItemData> SavedItems
         {
-            get { return DataSaveManager.Instance.GetData<PPNGameData>().PlayItemsData.PlayItemsDict[HomeScene.Name]; }
+            get { return Game.PlayItemsData.PlayItemsDict[HomeScene.Name]; }
         }
 
         private static void PointAt(Vector3 world)
@@ -133,10 +131,8 @@ namespace Tests
             Touch(apple);
             Host.Run(1.6f);
             Release();
-            Host.Background();
 
-            Restart();
-            EnterHome();
+            Relaunch();
             Food restored = Object.FindObjectsOfType<Food>().Single();
             Assert.Equal("Apple1", Sprite(restored));
             Assert.False(restored.IsFull);
@@ -498,12 +494,6 @@ namespace Tests
 
         // 7. Fireplace
 
-        private static void ClickInWorld(Component button)
-        {
-            button.gameObject.SendMessage("OnMouseDown");
-            button.gameObject.SendMessage("OnMouseUpAsButton");
-        }
-
         private int Warmth
         {
             get { return pony.ponyData.Fun.CurrentValue + pony.ponyData.Rest.CurrentValue + pony.ponyData.Health.CurrentValue; }
@@ -517,7 +507,7 @@ namespace Tests
             pony.SetProperty(pony.ponyData.Rest, 2);
             pony.SetProperty(pony.ponyData.Health, 4);
             Fireplace fireplace = HomeScene.Fireplace;
-            ClickInWorld(fireplace.UseButton);
+            Tap(fireplace.UseButton);
             Assert.True(fireplace.IsFireOn);
             Assert.True(fireplace.Fire.activeSelf);
             Assert.True(fireplace.Fire.GetComponent<AudioSource>().isPlaying);
@@ -528,7 +518,7 @@ namespace Tests
             Host.Run(30f);
             Assert.True(Warmth > warmth);
 
-            ClickInWorld(fireplace.UseButton);
+            Tap(fireplace.UseButton);
             Assert.False(fireplace.IsFireOn);
             Assert.False(fireplace.Fire.GetComponent<AudioSource>().isPlaying);
             warmth = Warmth;
@@ -545,12 +535,6 @@ namespace Tests
         }
 
         // 8. Items in and out of the inventory
-
-        private static int Owned(string name)
-        {
-            InventoryData.InventoryObjectData entry;
-            return Inventory.Instance.InventoryData.ObjectsDict.TryGetValue(name, out entry) ? entry.Count : 0;
-        }
 
         private static void PointAtTop()
         {
@@ -592,10 +576,8 @@ namespace Tests
             PointAt(place);
             Place<Ball>("Ball");
             Release();
-            Host.Background();
 
-            Restart();
-            EnterHome();
+            Relaunch();
             Soap restored = Object.FindObjectsOfType<Soap>().Single();
             Assert.Equal(3, ((FoodData) restored.Data).Toughness);
             Assert.Equal(0.925f, restored.transform.localScale.x, 3);

@@ -18,7 +18,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>Balances, saved data and in-world taps shared by the economy and house tests.</summary>
+    /// <summary>Balances, saved data, in-world taps and a new launch, shared by the game's test classes.</summary>
     public abstract class ShopTest : GameTest
     {
         protected static StableData Stable => DataSaveManager.Instance.GetData<StableData>();

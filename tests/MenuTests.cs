@@ -2,10 +2,7 @@ using System.IO;
 using System.Linq;
 using Assets.Plugins.RichUnity.Audio;
 using Assets.Plugins.RichUnity.Lerps;
-using Assets.Plugins.RichUnity.Save;
-using Assets.Scripts.Coins;
 using Assets.Scripts.Managers;
-using Assets.Scripts.Save.Data;
 using Assets.Scripts.Tutorial;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Minigames;
@@ -23,7 +20,7 @@ namespace Tests
     /// <summary>
     /// The main menu, scene changes with saving, the options, the tutorial and the rate prompt.
     /// </summary>
-    public class MenuTests : GameTest
+    public class MenuTests : ShopTest
     {
         private string GameSave
         {
@@ -33,11 +30,6 @@ namespace Tests
         private static string Label(Button button)
         {
             return button.GetComponent<Text>().text;
-        }
-
-        private static StableData Stable
-        {
-            get { return DataSaveManager.Instance.GetData<StableData>(); }
         }
 
         private static Lerper LoadingScreen
@@ -53,9 +45,8 @@ namespace Tests
             Host.Play();
             Assert.Equal(PonyCreationScene.Name, Host.SceneName);
             Host.CreatePony();
-            Host.Background();
 
-            Restart();
+            Relaunch(false);
             Host.Play();
 
             Assert.Equal(HomeScene.Name, Host.SceneName);
@@ -165,7 +156,6 @@ namespace Tests
             Host.Run(1f);
 
             Assert.Single(Object.FindObjectsOfType<LocationChangeManager>());
-            Assert.Single(Object.FindObjectsOfType<DataSaveManager>());
             Assert.Equal(0f, LoadingScreen.Value);
             Host.Play();
             Assert.Equal(PonyCreationScene.Name, Host.SceneName);
@@ -260,10 +250,9 @@ namespace Tests
         public void ResetDeletesTheGameSaveSoPlayCreatesAPonyAndKeepsTheBalances()
         {
             EnterHome();
-            Host.Background();
-            Restart();
-            int coins = MasterOfCoin.Instance.CoinValue.CurrentValue;
-            int rubies = MasterOfCoin.Instance.RubyValue.CurrentValue;
+            Relaunch(false);
+            int coins = Coins;
+            int rubies = Rubies;
             Assert.True(MainMenuScene.ResetGameButton.interactable);
 
             Host.Click(MainMenuScene.ResetGameButton);
@@ -274,8 +263,8 @@ namespace Tests
             Assert.Equal(PonyCreationScene.Name, Host.SceneName);
             Assert.False(PonyCreationScene.Manager.PriceText.gameObject.activeSelf);
             Restart();
-            Assert.Equal(coins, MasterOfCoin.Instance.CoinValue.CurrentValue);
-            Assert.Equal(rubies, MasterOfCoin.Instance.RubyValue.CurrentValue);
+            Assert.Equal(coins, Coins);
+            Assert.Equal(rubies, Rubies);
         }
 
         [Fact]
@@ -313,8 +302,7 @@ namespace Tests
             Assert.False(tutorial.GetComponent<Image>().enabled);
             Assert.True(Stable.TutorialShowed);
 
-            Host.Background();
-            Restart();
+            Relaunch(false);
             Host.Play();
             Host.Run(1f);
             Assert.False(TutorialController.Instance.GetComponent<Image>().enabled);
@@ -367,17 +355,17 @@ namespace Tests
             Assert.Equal(0f, RateUs.Instance.Lerper.Value);
             Host.Run(60f);
             Assert.Equal(1f, RateUs.Instance.Lerper.Value);
-            int coins = MasterOfCoin.Instance.CoinValue.CurrentValue;
+            int coins = Coins;
 
             Host.Click(RateUs.Instance.RateUsButton);
             Host.Run(3f);
 
             Assert.Equal("market://details?id=com.example.ponies", Application.OpenedUrls.Single());
-            Assert.Equal(coins + 500, MasterOfCoin.Instance.CoinValue.CurrentValue);
+            Assert.Equal(coins + 500, Coins);
             Assert.Equal(0f, RateUs.Instance.Lerper.Value);
             Host.Run(760f);
             Assert.Equal(0f, RateUs.Instance.Lerper.Value);
-            Assert.Equal(coins + 500, MasterOfCoin.Instance.CoinValue.CurrentValue);
+            Assert.Equal(coins + 500, Coins);
         }
 
         [Theory]

@@ -1,12 +1,10 @@
 using System.Linq;
-using Assets.Plugins.RichUnity.Save;
 using Assets.Scripts.Coins;
 using Assets.Scripts.Games;
 using Assets.Scripts.Games.JumpingPony;
 using Assets.Scripts.Games.PaintThePony;
 using Assets.Scripts.Managers;
 using Assets.Scripts.MineWork;
-using Assets.Scripts.Save.Data;
 using Assets.Scripts.UI.Minigames;
 using Example;
 using Example.Scenes;
@@ -18,18 +16,8 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     /// <summary>The minigame menu, Jumping Pony, Paint the Pony, the minigame results and the mine.</summary>
-    public class MinigameTests : GameTest
+    public class MinigameTests : ShopTest
     {
-        private static int Coins
-        {
-            get { return MasterOfCoin.Instance.CoinValue.CurrentValue; }
-        }
-
-        private static int Rubies
-        {
-            get { return MasterOfCoin.Instance.RubyValue.CurrentValue; }
-        }
-
         private static MinigameCell[] Cells()
         {
             return Object.FindObjectsOfType<MinigameCell>().OrderBy(cell => cell.transform.localPosition.x).ToArray();
@@ -182,26 +170,10 @@ namespace Tests
             Restart();
             Assert.Equal(coins + 4, Coins);
             Assert.Equal(rubies - 2, Rubies);
-            Assert.Equal(10, DataSaveManager.Instance.GetData<StableData>().MinigamesData.MinigamesDict["Jumping Pony"].HighScore);
+            Assert.Equal(10, Stable.MinigamesData.MinigamesDict["Jumping Pony"].HighScore);
         }
 
         // ---- rules: score to coins, high score, repeat ----
-
-        [Fact]
-        public void ACoinComesAtEachFullScoreRangeAndIsSavedAtGameOver()
-        {
-            OpenMinigame(MinigameScenes.JumpingPony);
-            int coins = Coins;
-            JumpRight(4);
-            Assert.Equal("0", MinigamesScoreUI.Instance.CoinText.text);
-            Tap(NextPlatform(4).Right);
-            Assert.Equal("1", MinigamesScoreUI.Instance.CoinText.text);
-            Host.Run(31f);
-            Assert.Equal(coins + 1, Coins);
-
-            Restart();
-            Assert.Equal(coins + 1, Coins);
-        }
 
         [Fact]
         public void RepeatStartsAFreshGameAndOnlyAHigherScoreIsARecord()
@@ -242,7 +214,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DoubleCoinsWithoutRubiesCannotBePressed()
+        public void DoubleCoinsWithoutRubiesCannotBePressedAndTheEarnedCoinIsSavedAtGameOver()
         {
             OpenMinigame(MinigameScenes.JumpingPony);
             MasterOfCoin.Instance.RubyValue.AddValue(-Rubies + 1);
@@ -257,6 +229,9 @@ namespace Tests
             Assert.Equal(coins + 1, Coins);
             Assert.Equal(1, Rubies);
             Assert.Equal("You earned 1@", MinigameGameOverUI.Instance.YouEarnedText.text);
+
+            Restart();
+            Assert.Equal(coins + 1, Coins);
         }
 
         // ---- rules: timers ----

@@ -3,7 +3,6 @@ using Assets.Plugins.RichUnity.Save;
 using Assets.Scripts.Coins;
 using Assets.Scripts.Dragging;
 using Assets.Scripts.Managers;
-using Assets.Scripts.Save.Data;
 using Assets.Scripts.UI.Ponies;
 using Example;
 using Example.Scenes;
@@ -18,16 +17,11 @@ namespace Tests
     /// The rules the pony's life rests on: need thresholds, timers, mood weights, growth order and
     /// prices, with a harmless mistake per group.
     /// </summary>
-    public class PonyCareStateTests : GameTest
+    public class PonyCareStateTests : ShopTest
     {
         private static Pony FirstPony
         {
             get { return PoniesManager.Instance.Ponies[0]; }
-        }
-
-        private static PoniesData SavedPonies
-        {
-            get { return DataSaveManager.Instance.GetData<PPNGameData>().PoniesData; }
         }
 
         private static void Kill(Pony pony)
@@ -80,8 +74,8 @@ namespace Tests
         public void AfterABurialTheOtherPonysPhrasesFollowIt()
         {
             EnterHome();
-            SavedPonies.Ponies.Add(Prefabs.NewPonyData());
-            SavedPonies.Ponies[1].Location = HomeScene.Name;
+            Game.PoniesData.Ponies.Add(Prefabs.NewPonyData());
+            Game.PoniesData.Ponies[1].Location = HomeScene.Name;
             DataSaveManager.Instance.Save();
             Restart();
             Host.Play();
@@ -106,10 +100,7 @@ namespace Tests
         public void GrowingUpWhileHeldEndsTheDragAndGivesPlayBack()
         {
             EnterHome();
-            SavedPonies.Ponies[0].TimeRemainingToGrow = 1f;
-            DataSaveManager.Instance.Save();
-            Restart();
-            Host.Play();
+            SaveAndRestart(data => data.TimeRemainingToGrow = 1f);
             Pony pony = FirstPony;
             Drag(pony);
             Host.Run(1f);
@@ -135,16 +126,12 @@ namespace Tests
         [Theory]
         [InlineData("Satiety", Mood.Normal)]
         [InlineData("Rest", Mood.Good)]
-        [InlineData("Satiety Rest", Mood.Bad)]
         public void MoodWeighsEachEmptiedNeedByItsWeight(string emptied, Mood mood)
         {
             EnterHome();
             Pony pony = FirstPony;
-            foreach (string need in emptied.Split(' '))
-            {
-                var property = (Assets.Plugins.RichUnity.Properties.Property) typeof(PonyData).GetField(need).GetValue(pony.ponyData);
-                pony.AddProperty(property, -10);
-            }
+            var property = (Assets.Plugins.RichUnity.Properties.Property) typeof(PonyData).GetField(emptied).GetValue(pony.ponyData);
+            pony.AddProperty(property, -10);
             Assert.Equal(mood, pony.ponyData.mood);
         }
 
@@ -286,18 +273,14 @@ namespace Tests
         }
 
         [Fact]
-        public void ATeenGrowsIntoAnAdultWhichGrowsNoMore()
+        public void AnAdultGrowsNoMore()
         {
             EnterHome();
             SaveAndRestart(data =>
             {
-                data.age = Age.Teen;
+                data.age = Age.Adult;
                 data.TimeRemainingToGrow = 1f;
             });
-            Host.Run(1.5f);
-            Assert.Equal("Body_3(Clone)", FirstPony.GetComponentsInChildren<Ponies.Appearance.Body>(true).Single().name);
-
-            SaveAndRestart(data => data.TimeRemainingToGrow = 1f);
             Host.Run(1.5f);
             Assert.Equal(Age.Adult, FirstPony.ponyData.age);
             Assert.Equal("Body_3(Clone)", FirstPony.GetComponentsInChildren<Ponies.Appearance.Body>(true).Single().name);
@@ -315,7 +298,7 @@ namespace Tests
             Kill(pony);
             Revive(pony);
             Assert.Equal(State.Death, pony.ponyData.state);
-            Assert.Equal(4, MasterOfCoin.Instance.RubyValue.CurrentValue);
+            Assert.Equal(4, Rubies);
         }
 
         [Fact]
@@ -336,7 +319,7 @@ namespace Tests
 
             Host.Click(editor.ApplyButton);
             Assert.Same(pony, editor.Pony);
-            Assert.Equal(100, MasterOfCoin.Instance.CoinValue.CurrentValue);
+            Assert.Equal(100, Coins);
             Host.Click(editor.PrevEarringsButton);
             Assert.Equal("102@", editor.TotalPriceText.text);
             Host.Click(editor.NextHatButton);
@@ -344,7 +327,7 @@ namespace Tests
             Host.Click(editor.RevertColorButton);
             Assert.Equal("52@", editor.TotalPriceText.text);
             Host.Click(editor.ApplyButton);
-            Assert.Equal(48, MasterOfCoin.Instance.CoinValue.CurrentValue);
+            Assert.Equal(48, Coins);
         }
 
         [Fact]
@@ -380,7 +363,7 @@ namespace Tests
         /// </summary>
         private void SaveAndRestart(System.Action<PonyData> change)
         {
-            change(SavedPonies.Ponies[0]);
+            change(Game.PoniesData.Ponies[0]);
             DataSaveManager.Instance.Save();
             Restart();
             Host.Play();

@@ -4,7 +4,6 @@ using Assets.Scripts.Coins;
 using Assets.Scripts.Colorizables;
 using Assets.Scripts.Managers;
 using Assets.Scripts.Pony.Appearance;
-using Assets.Scripts.Save.Data;
 using Assets.Scripts.UI.Ponies;
 using Example;
 using Example.Scenes;
@@ -20,22 +19,17 @@ namespace Tests
     /// <summary>
     /// The jobs of the pony's life, one test each, run through the example host's scenes.
     /// </summary>
-    public class PonyLifeTests : GameTest
+    public class PonyLifeTests : ShopTest
     {
         private static Pony OnlyPony
         {
             get { return PoniesManager.Instance.Ponies.Single(); }
         }
 
-        private static PoniesData SavedPonies
-        {
-            get { return DataSaveManager.Instance.GetData<PPNGameData>().PoniesData; }
-        }
-
         [Fact]
         public void CreationShowsTheChosenRaceAndColoursAndSavesTheFirstPonyFree()
         {
-            int coins = MasterOfCoin.Instance.CoinValue.CurrentValue;
+            int coins = Coins;
             Host.Play();
             PonyCreationManager manager = PonyCreationScene.Manager;
             Pony preview = manager.ponyToCreate;
@@ -56,12 +50,12 @@ namespace Tests
             Host.CreatePony();
 
             Assert.Equal(HomeScene.Name, Host.SceneName);
-            PonyData saved = SavedPonies.Ponies.Single();
+            PonyData saved = Game.PoniesData.Ponies.Single();
             Assert.Equal(Race.Unicorn, saved.race);
             Assert.Equal(hair, (Color) saved.HairColor);
             Assert.Equal(body, (Color) saved.BodyColor);
             Assert.True(OnlyPony.body.Horn.gameObject.activeSelf);
-            Assert.Equal(coins, MasterOfCoin.Instance.CoinValue.CurrentValue);
+            Assert.Equal(coins, Coins);
         }
 
         [Fact]
@@ -76,16 +70,16 @@ namespace Tests
             Assert.Equal(GamePonyCreator.PonyCreationPrice + "@", PonyCreationScene.Manager.PriceText.text);
             Host.Click(PonyCreationScene.Manager.PrevButton);
             Assert.True(Host.RunUntilScene(HomeScene.Name));
-            Assert.Single(SavedPonies.Ponies);
-            Assert.Equal(GamePonyCreator.PonyCreationPrice + 500, MasterOfCoin.Instance.CoinValue.CurrentValue);
+            Assert.Single(Game.PoniesData.Ponies);
+            Assert.Equal(GamePonyCreator.PonyCreationPrice + 500, Coins);
 
             Host.Click(HomeScene.NewPonyButton);
             Assert.True(Host.RunUntilScene(PonyCreationScene.Name));
             Host.CreatePony();
 
             Assert.Equal(HomeScene.Name, Host.SceneName);
-            Assert.Equal(500, MasterOfCoin.Instance.CoinValue.CurrentValue);
-            Assert.Equal(2, SavedPonies.Ponies.Count);
+            Assert.Equal(500, Coins);
+            Assert.Equal(2, Game.PoniesData.Ponies.Count);
             Assert.Equal(2, PoniesManager.Instance.Ponies.Count(pony => pony.EnableBody));
         }
 
@@ -93,7 +87,7 @@ namespace Tests
         public void SavedPoniesAppearWithTheirLookAtTheirPlaceAndOnlyInTheirScene()
         {
             EnterHome();
-            PonyData data = SavedPonies.Ponies.Single();
+            PonyData data = Game.PoniesData.Ponies.Single();
             data.age = Age.Teen;
             data.race = Race.Pegas;
             data.BodyColor = new Color(0.2f, 0.4f, 0.6f);
@@ -102,13 +96,11 @@ namespace Tests
             PonyData away = Prefabs.NewPonyData();
             away.Location = LootBoxScene.Name;
             away.Position.Y = -10f;
-            SavedPonies.Ponies.Add(away);
+            Game.PoniesData.Ponies.Add(away);
             OnlyPony.Position = new Vector3(31f, 1.5f, 0f);
             Host.Run(Host.FrameTime);
-            Host.Background();
 
-            Restart();
-            Host.Play();
+            Relaunch();
 
             Pony pony = PoniesManager.Instance.Ponies[0];
             Assert.NotNull(pony.transform.Find("Body_2(Clone)"));
@@ -152,9 +144,7 @@ namespace Tests
             icon = pony.GetComponentInChildren<PropertyChangedIcon>();
             Assert.Equal(icon.HygieneIcons[1], icon.SpriteRenderer.sprite);
 
-            Host.Background();
-            Restart();
-            Host.Play();
+            Relaunch();
             data = OnlyPony.ponyData;
             Assert.Equal(new[] { 9, 9, 9, 9, 9 },
                 new[] { data.Rest, data.Toilet, data.Satiety, data.Hygiene, data.Fun }.Select(need => need.CurrentValue));
@@ -265,9 +255,7 @@ namespace Tests
             Assert.InRange(pony.ponyData.TimeRemainingToGrow, 1499f, 1500f);
 
             Host.Run(10f);
-            Host.Background();
-            Restart();
-            Host.Play();
+            Relaunch();
             Assert.Equal(Age.Child, OnlyPony.ponyData.age);
             Assert.NotNull(OnlyPony.transform.Find("Body_1(Clone)"));
             Assert.InRange(OnlyPony.ponyData.TimeRemainingToGrow, 1489f, 1490f);
@@ -340,11 +328,11 @@ namespace Tests
             Assert.True(portrait.RipPonyButton.gameObject.activeSelf);
             Assert.False(portrait.EditPonyButton.gameObject.activeSelf);
 
-            int rubies = MasterOfCoin.Instance.RubyValue.CurrentValue;
+            int rubies = Rubies;
             Host.Click(portrait.RessurectPonyButton);
             Host.Run(0.5f);
             Host.Click(PoniesHud.Instance.RessurectPonyRubyButton.Button);
-            Assert.Equal(rubies - PoniesHud.Instance.RessurectPonyRubyButton.Price, MasterOfCoin.Instance.RubyValue.CurrentValue);
+            Assert.Equal(rubies - PoniesHud.Instance.RessurectPonyRubyButton.Price, Rubies);
             Host.Run(3f);
             Assert.Equal(State.Idle, pony.ponyData.state);
             Assert.InRange(pony.ponyData.Health.CurrentValue, 5, 10);
@@ -363,10 +351,8 @@ namespace Tests
             Assert.True(pony == null);
             Assert.Empty(PoniesManager.Instance.Ponies);
             Assert.Empty(PoniesHud.Instance.PonyPortrainsTransform.GetComponentsInChildren<PonyPortrait>());
-            Host.Background();
-            Restart();
-            Host.Play();
-            Assert.Empty(SavedPonies.Ponies);
+            Relaunch();
+            Assert.Empty(Game.PoniesData.Ponies);
         }
 
         [Fact]
@@ -390,7 +376,7 @@ namespace Tests
             Assert.Equal("350@", editor.TotalPriceText.text);
             Host.Click(editor.ApplyButton);
             Assert.Null(editor.Pony);
-            Assert.Equal(650, MasterOfCoin.Instance.CoinValue.CurrentValue);
+            Assert.Equal(650, Coins);
 
             Host.Click(pony.PonyPortrate.EditPonyButton);
             Host.Click(editor.NextGlassesButton);
@@ -399,11 +385,9 @@ namespace Tests
             Host.Click(editor.DenyButton);
             Assert.False(pony.body.Glasses.gameObject.activeSelf);
             Assert.Equal(AppearanceManager.Instance.Hairstyles[1].HairStyleSprites, pony.GetHairBundle().SpriteRenderers.Select(renderer => renderer.sprite));
-            Assert.Equal(650, MasterOfCoin.Instance.CoinValue.CurrentValue);
+            Assert.Equal(650, Coins);
 
-            Host.Background();
-            Restart();
-            Host.Play();
+            Relaunch();
             PonyData data = OnlyPony.ponyData;
             Assert.Equal(new[] { 1, 0, -1 }, new[] { data.HairstyleIndex, data.HatIndex, data.GlassesIndex });
             Assert.Equal(hair, (Color) data.HairColor);
@@ -440,7 +424,7 @@ namespace Tests
         /// </summary>
         private void SaveAndRestart(System.Action<PonyData> change)
         {
-            change(SavedPonies.Ponies[0]);
+            change(Game.PoniesData.Ponies[0]);
             DataSaveManager.Instance.Save();
             Restart();
             Host.Play();

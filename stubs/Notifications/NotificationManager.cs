@@ -13,12 +13,8 @@ namespace SimpleAndroidNotifications
 
     public class SentNotification
     {
-        public int Id;
         public TimeSpan Delay;
-        public string Title;
         public string Message;
-        public Color SmallIconColor;
-        public NotificationIcon SmallIcon;
     }
 
     public static class NotificationManager
@@ -30,15 +26,7 @@ namespace SimpleAndroidNotifications
         public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon)
         {
             lastId++;
-            Sent.Add(new SentNotification
-            {
-                Id = lastId,
-                Delay = delay,
-                Title = title,
-                Message = message,
-                SmallIconColor = smallIconColor,
-                SmallIcon = smallIcon
-            });
+            Sent.Add(new SentNotification { Delay = delay, Message = message });
             return lastId;
         }
     }

@@ -13,7 +13,7 @@ namespace Assets.Plugins.RichUnity.Audio
 
         public bool SoundOn = true;
 
-        /// <summary>The music player; this object's AudioSource when not set.</summary>
+        /// <summary>The music player: this object's AudioSource.</summary>
         public AudioSource MusicSource;
 
         private void Awake()
@@ -22,10 +22,7 @@ namespace Assets.Plugins.RichUnity.Audio
             {
                 Instance = this;
                 DontDestroyOnLoad(this.gameObject);
-                if (this.MusicSource == null)
-                {
-                    this.MusicSource = this.GetComponent<AudioSource>();
-                }
+                this.MusicSource = this.GetComponent<AudioSource>();
             }
             else if (Instance != this)
             {

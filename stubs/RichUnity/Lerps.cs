@@ -72,8 +72,7 @@ namespace Assets.Plugins.RichUnity.Lerps
                 return;
             }
 
-            float step = this.Duration > 0f ? this.DeltaTime / this.Duration : 1f;
-            this.Value = Mathf.Clamp01(this.Value + this.direction * step);
+            this.Value = Mathf.Clamp01(this.Value + this.direction * this.DeltaTime / this.Duration);
             this.ApplyValue();
 
             if (this.direction > 0 && this.Value >= 1f)
@@ -92,10 +91,7 @@ namespace Assets.Plugins.RichUnity.Lerps
         {
             foreach (Lerp lerp in this.Lerps)
             {
-                if (lerp != null)
-                {
-                    lerp.Apply(this.Value);
-                }
+                lerp.Apply(this.Value);
             }
         }
     }
@@ -117,7 +113,7 @@ namespace Assets.Plugins.RichUnity.Lerps
         public abstract void Apply(float value);
     }
 
-    /// <summary>Tints a SpriteRenderer (this object's when none is set) from BeginValue (0) to EndValue (1).</summary>
+    /// <summary>Tints SpriteRenderer from BeginValue (0) to EndValue (1).</summary>
     public class SpriteColorLerp : Lerp
     {
         public Color BeginValue = Color.white;
@@ -126,10 +122,6 @@ namespace Assets.Plugins.RichUnity.Lerps
 
         public override void Apply(float value)
         {
-            if (this.SpriteRenderer == null)
-            {
-                this.SpriteRenderer = this.GetComponent<SpriteRenderer>();
-            }
             this.SpriteRenderer.color = new Color(
                 this.BeginValue.r + (this.EndValue.r - this.BeginValue.r) * value,
                 this.BeginValue.g + (this.EndValue.g - this.BeginValue.g) * value,

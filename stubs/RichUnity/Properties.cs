@@ -26,16 +26,11 @@ namespace Assets.Plugins.RichUnity.Properties
         [NonSerialized] private UnityEvent onZeroOutEvent;
         [NonSerialized] private UnityEvent onRessurectEvent;
 
-        [Serializable]
-        public class PropertyEvent : UnityEvent<Property>
-        {
-        }
-
         /// <summary>Called with this property after every AddValue or CurrentValue write, also when the value
         /// stayed the same (DeltaValue 0).</summary>
         public UnityEvent<Property> OnValueChangedEvent
         {
-            get { return this.onValueChangedEvent ?? (this.onValueChangedEvent = new PropertyEvent()); }
+            get { return this.onValueChangedEvent ?? (this.onValueChangedEvent = new UnityEvent<Property>()); }
         }
 
         /// <summary>Called when the value drops to zero from another value.</summary>

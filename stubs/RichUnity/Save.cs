@@ -81,13 +81,12 @@ namespace Assets.Plugins.RichUnity.Save
     }
 
     /// <summary>
-    /// Keeps one data object and its file, FileName under Application.persistentDataPath, written as JSON of the
-    /// fields the engine would save (public or [SerializeField], not [NonSerialized]).
+    /// Keeps one data object and its file, named after the data class (StableData.json) under
+    /// Application.persistentDataPath, written as JSON of the fields the engine would save (public or
+    /// [SerializeField], not [NonSerialized]).
     /// </summary>
     public abstract class DataLoader
     {
-        public string FileName;
-
         public abstract Type DataType { get; }
 
         /// <summary>The data in memory; null while nothing is loaded.</summary>
@@ -95,7 +94,7 @@ namespace Assets.Plugins.RichUnity.Save
 
         public string FilePath
         {
-            get { return Path.Combine(Application.persistentDataPath, this.FileName); }
+            get { return Path.Combine(Application.persistentDataPath, this.DataType.Name + ".json"); }
         }
 
         public bool SourceExists
@@ -164,11 +163,6 @@ namespace Assets.Plugins.RichUnity.Save
     public abstract class DataLoader<T> : DataLoader where T : class, IData, new()
     {
         public T Data;
-
-        protected DataLoader()
-        {
-            this.FileName = typeof(T).Name + ".json";
-        }
 
         public override Type DataType
         {

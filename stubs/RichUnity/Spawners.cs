@@ -6,36 +6,23 @@ namespace Assets.Plugins.RichUnity.Spawners
 {
     /// <summary>
     /// Spawns copies of Prefab (which carries a PoolableObject) under this object, reusing the ones that have been
-    /// disabled. Copies already placed under the pool belong to it.
+    /// disabled.
     /// </summary>
     public class ObjectPool : MonoBehaviour
     {
         public GameObject Prefab;
 
-        /// <summary>Copies made (disabled) when the pool starts.</summary>
-        public int InitialSize;
-
         /// <summary>Disabled pooled objects, ready for reuse.</summary>
         public List<PoolableObject> FreeObjects = new List<PoolableObject>();
 
+        /// <summary>Nothing to prepare: the pool starts empty. There for the pools that extend it.</summary>
         public virtual void Awake()
         {
-            foreach (PoolableObject pooled in this.GetComponentsInChildren<PoolableObject>(true))
-            {
-                pooled.Pool = this;
-                if (!pooled.gameObject.activeSelf)
-                {
-                    this.FreeObjects.Add(pooled);
-                }
-            }
         }
 
+        /// <summary>Nothing to prepare: copies are made when spawned. There for the pools that extend it.</summary>
         public virtual void Start()
         {
-            for (int count = this.GetComponentsInChildren<PoolableObject>(true).Length; count < this.InitialSize; count++)
-            {
-                this.Create().gameObject.SetActive(false);
-            }
         }
 
         /// <summary>An active pooled object: a disabled one reused, else a new copy of Prefab.</summary>

@@ -19,12 +19,11 @@ namespace Assets.Plugins.RichUnity.UI
     }
 
     /// <summary>
-    /// Switches the Text (this object's or its child's when none is set) between its own look and the switched one
-    /// (a greyed price the player cannot pay, a greyed option); the look is the text colour.
+    /// Switches the Text (this object's or its child's) between its own look and the switched one (a greyed price
+    /// the player cannot pay, a greyed option); the look is the text colour.
     /// </summary>
     public class TextFontSwitcher : MonoBehaviour
     {
-        public Text Text;
         public Color SwitchedColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
         private Color normalColor;
@@ -32,16 +31,13 @@ namespace Assets.Plugins.RichUnity.UI
 
         public void SetFont(bool switched)
         {
-            if (this.Text == null)
-            {
-                this.Text = this.GetComponentInChildren<Text>(true);
-            }
+            Text text = this.GetComponentInChildren<Text>(true);
             if (!this.normalColorKnown)
             {
-                this.normalColor = this.Text.color;
+                this.normalColor = text.color;
                 this.normalColorKnown = true;
             }
-            this.Text.color = switched ? this.SwitchedColor : this.normalColor;
+            text.color = switched ? this.SwitchedColor : this.normalColor;
         }
     }
 }

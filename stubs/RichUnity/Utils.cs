@@ -1,18 +1,14 @@
 // Stand-in for the game's RichUnity utility plug-in: Assets.Plugins.RichUnity.Utils (written from the game's calls).
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 namespace Assets.Plugins.RichUnity.Utils
 {
     /// <summary>
-    /// An object kept across scene loads but only in the scenes named in SceneNames: loading any other scene
-    /// destroys it (an empty list keeps it everywhere).
+    /// An object kept across scene loads, told of each scene load by OnSceneLoaded.
     /// </summary>
     public class ObjectSceneLimiter : MonoBehaviour
     {
-        public List<string> SceneNames = new List<string>();
-
         public virtual void Awake()
         {
             DontDestroyOnLoad(this.gameObject);
@@ -21,10 +17,6 @@ namespace Assets.Plugins.RichUnity.Utils
 
         public virtual void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
-            if (this.SceneNames.Count > 0 && !this.SceneNames.Contains(scene.name))
-            {
-                Destroy(this.gameObject);
-            }
         }
 
         private void OnDestroy()

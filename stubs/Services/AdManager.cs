@@ -46,7 +46,7 @@ namespace Assets.Scripts.Ads
             foreach (MonoBehaviour listener in FindObjectsOfType<MonoBehaviour>())
             {
                 MethodInfo method = listener.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (method != null && method.GetParameters().Length == arguments.Length)
+                if (method != null)
                 {
                     method.Invoke(listener, arguments);
                 }

@@ -13,16 +13,10 @@ public class DaytimeServer
 {
     private static readonly DateTime ModifiedJulianDayZero = new DateTime(1858, 11, 17, 0, 0, 0, DateTimeKind.Utc);
 
-    private readonly TcpListener listener;
-    private Thread thread;
-
     /// <summary>
-    /// The port to listen on; 0 lets the system choose one, readable from Port after Start.
+    /// Listens on a port the system chooses, readable from Port after Start.
     /// </summary>
-    public DaytimeServer(int port = 0)
-    {
-        listener = new TcpListener(IPAddress.Loopback, port);
-    }
+    private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 
     public string Host
     {
@@ -35,14 +29,7 @@ public class DaytimeServer
     {
         listener.Start();
         Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        thread = new Thread(Serve) { IsBackground = true };
-        thread.Start();
-    }
-
-    public void Stop()
-    {
-        listener.Stop();
-        thread.Join();
+        new Thread(Serve) { IsBackground = true }.Start();
     }
 
     private static string FormatLine(DateTime utcNow)
@@ -56,20 +43,7 @@ public class DaytimeServer
     {
         while (true)
         {
-            TcpClient client;
-            try
-            {
-                client = listener.AcceptTcpClient();
-            }
-            catch (SocketException)
-            {
-                return;
-            }
-            catch (ObjectDisposedException)
-            {
-                return;
-            }
-            using (client)
+            using (TcpClient client = listener.AcceptTcpClient())
             {
                 byte[] line = Encoding.ASCII.GetBytes(FormatLine(DateTime.UtcNow));
                 client.GetStream().Write(line, 0, line.Length);

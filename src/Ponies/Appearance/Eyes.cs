@@ -24,7 +24,7 @@ namespace Ponies.Appearance
         /// PupilRange is how far a pupil moves from that centre, in the eye's own units.
         /// </summary>
         public Transform[] Pupils;
-        public float PupilRange = 0.08f;
+        private const float PupilRange = 0.08f;
 
         public ParticleSystem TearsFX;
 

@@ -29,14 +29,14 @@ namespace Ponies.Appearance
         public SoundBundle DeathSounds;
 
         public Assets.Scripts.Items.Vomit VomitPrefab;
-        public float VomitSpeed = 6f;
+        private const float VomitSpeed = 6f;
 
         /// <summary>
         /// How long the laugh, the bite and the vomiting stay on the mouth, in seconds.
         /// </summary>
-        public float LaughTime = 1.5f;
-        public float FeedTime = 0.5f;
-        public float VomitTime = 1f;
+        private const float LaughTime = 1.5f;
+        private const float FeedTime = 0.5f;
+        private const float VomitTime = 1f;
 
         private SpriteRenderer spriteRenderer;
         private SoundSource soundSource;

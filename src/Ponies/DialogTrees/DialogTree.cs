@@ -38,7 +38,7 @@ namespace Ponies.DialogTrees
 
         protected Node Root { get; set; }
 
-        public Node Current { get; private set; }
+        private Node Current { get; set; }
 
         public bool Ended { get; private set; }
 

@@ -12,7 +12,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         private bool playing;
-        private MinMaxCurve rateOverTime = new MinMaxCurve { constantMax = 10f };
+        private MinMaxCurve rateOverTime;
 
         public bool isPlaying => playing;
 
@@ -82,17 +82,11 @@ namespace UnityEngine
 
         private bool playing;
         private float playStart;
-        private float oneShotEnd;
 
         /// <summary>Played clips end after their length (scaled by pitch) unless looping.</summary>
         public bool isPlaying
         {
-            get
-            {
-                bool clipPlaying = playing && clip != null
-                    && (loop || Time.time - playStart < clip.length / Math.Abs(pitch));
-                return clipPlaying || Time.time < oneShotEnd;
-            }
+            get { return playing && clip != null && (loop || Time.time - playStart < clip.length / Math.Abs(pitch)); }
         }
 
         public void Play()
@@ -104,15 +98,6 @@ namespace UnityEngine
         public void Stop()
         {
             playing = false;
-            oneShotEnd = 0f;
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-        {
-            if (oneShot != null)
-            {
-                oneShotEnd = Math.Max(oneShotEnd, Time.time + oneShot.length / Math.Abs(pitch));
-            }
         }
     }
 }

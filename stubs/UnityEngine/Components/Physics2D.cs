@@ -15,14 +15,12 @@ namespace UnityEngine
     {
         Dynamic = 0,
         Kinematic = 1,
-        Static = 2,
     }
 
     public enum RigidbodyInterpolation2D
     {
         None = 0,
         Interpolate = 1,
-        Extrapolate = 2,
     }
 
     [Flags]
@@ -30,7 +28,6 @@ namespace UnityEngine
     {
         None = 0,
         FreezePositionX = 1,
-        FreezePositionY = 2,
         FreezeRotation = 4,
     }
 
@@ -39,7 +36,6 @@ namespace UnityEngine
         public Vector2 velocity;
         /// <summary>Degrees per second.</summary>
         public float angularVelocity;
-        public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
         public float gravityScale = 1f;
@@ -65,15 +61,15 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Only a simulated dynamic body is pushed: Impulse adds force / mass to the velocity,
-        /// Force adds force * fixedDeltaTime / mass (one physics step).</summary>
+        /// <summary>Only a simulated dynamic body (of mass 1) is pushed: Impulse adds force to the velocity,
+        /// Force adds force * fixedDeltaTime (one physics step).</summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (!simulated || bodyType != RigidbodyType2D.Dynamic)
             {
                 return;
             }
-            float scale = mode == ForceMode2D.Impulse ? 1f / mass : Time.fixedDeltaTime / mass;
+            float scale = mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime;
             velocity += force * scale;
         }
 
@@ -84,7 +80,7 @@ namespace UnityEngine
             {
                 return;
             }
-            angularVelocity += torque * Time.fixedDeltaTime / mass;
+            angularVelocity += torque * Time.fixedDeltaTime;
         }
     }
 
@@ -97,13 +93,14 @@ namespace UnityEngine
     /// <summary>What OnCollisionEnter2D/Stay2D/Exit2D receive: the other collider and the relative velocity.</summary>
     public class Collision2D
     {
+        private readonly Collider2D collider;
+
         public Collision2D(Collider2D collider, Vector2 relativeVelocity)
         {
             this.collider = collider;
             this.relativeVelocity = relativeVelocity;
         }
 
-        public Collider2D collider { get; }
         public Vector2 relativeVelocity { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
@@ -111,22 +108,12 @@ namespace UnityEngine
 
     public class Joint2D : Behaviour
     {
-        public Rigidbody2D connectedBody;
-
-        /// <summary>No physics runs here: a joint that holds its body to a point in the world (no connected body)
-        /// puts the body on that point at each fixed step, so a dragged object follows the pointer.</summary>
+        /// <summary>No physics runs here: a joint that holds its body to a point in the world puts the body
+        /// on that point at each fixed step, so a dragged object follows the pointer.</summary>
         protected void HoldAt(Vector2 point)
         {
-            if (connectedBody == null)
-            {
-                transform.position = new Vector3(point.x, point.y, transform.position.z);
-            }
+            transform.position = new Vector3(point.x, point.y, transform.position.z);
         }
-    }
-
-    public class AnchoredJoint2D : Joint2D
-    {
-        public Vector2 connectedAnchor;
     }
 
     [Serializable]
@@ -143,7 +130,7 @@ namespace UnityEngine
         public float max;
     }
 
-    public class HingeJoint2D : AnchoredJoint2D
+    public class HingeJoint2D : Joint2D
     {
         public bool useMotor;
         public bool useLimits;
@@ -151,8 +138,9 @@ namespace UnityEngine
         public JointAngleLimits2D limits;
     }
 
-    public class SpringJoint2D : AnchoredJoint2D
+    public class SpringJoint2D : Joint2D
     {
+        public Vector2 connectedAnchor;
         public bool autoConfigureDistance = true;
         public float distance = 1f;
         public float dampingRatio;
@@ -181,7 +169,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 }

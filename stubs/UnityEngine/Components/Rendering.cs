@@ -1,22 +1,12 @@
 // Stand-in for the Unity engine: renderers and the assets they show (Sprite, Texture, Material, Shader, Mesh)
 // and UnityEngine.Rendering.SortingGroup, written from the game's calls. Nothing is drawn; they hold the values
 // scripts set and read.
-using System;
-
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
@@ -32,10 +22,10 @@ namespace UnityEngine
         /// <summary>The sprite's extent in local units around its pivot.</summary>
         public Bounds bounds { get; private set; }
 
-        /// <summary>pivot is relative to rect (0.5, 0.5 = centre); pixelsPerUnit texture pixels make one unit.</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        /// <summary>pivot is relative to rect (0.5, 0.5 = centre); 100 texture pixels make one unit.</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
+            var size = new Vector3(rect.width / 100f, rect.height / 100f, 0f);
             var center = new Vector3(size.x * (0.5f - pivot.x), size.y * (0.5f - pivot.y), 0f);
             return new Sprite
             {
@@ -60,22 +50,19 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
-        public Texture mainTexture;
+        public Texture2D mainTexture;
 
         // The renderer whose own copy this is (see Renderer.material).
         internal Renderer owner;
 
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
 
         /// <summary>A copy of source.</summary>
         public Material(Material source)
         {
-            shader = source.shader;
             color = source.color;
             mainTexture = source.mainTexture;
             name = source.name;
@@ -84,18 +71,17 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices = new Vector3[0];
-        public Color[] colors = new Color[0];
-        public int[] triangles = new int[0];
+        public Vector3[] vertices;
+        public Color[] colors;
+        public int[] triangles;
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public int sortingOrder;
 
-        /// <summary>Shown: enabled on an active object.</summary>
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        /// <summary>Shown: on an active object.</summary>
+        public bool isVisible => gameObject.activeInHierarchy;
 
         public Material sharedMaterial;
 

@@ -5,32 +5,28 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         /// <summary>Half the height of the view, in world units.</summary>
-        public float orthographicSize = 5f;
+        private const float OrthographicSize = 5f;
 
-        /// <summary>The first active, enabled camera tagged "MainCamera", else the first active, enabled camera.</summary>
+        /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (Component component in Engine.Components)
                 {
-                    if (component is Camera camera && !camera.destroyed && !camera.gameObject.isPrefab && camera.isActiveAndEnabled)
+                    if (component is Camera camera && !camera.destroyed && !camera.gameObject.isPrefab && camera.isActiveAndEnabled
+                        && camera.CompareTag("MainCamera"))
                     {
-                        if (camera.CompareTag("MainCamera"))
-                        {
-                            return camera;
-                        }
-                        first = first ?? camera;
+                        return camera;
                     }
                 }
-                return first;
+                return null;
             }
         }
 
         private float WorldUnitsPerPixel
         {
-            get { return 2f * this.orthographicSize / Screen.height; }
+            get { return 2f * OrthographicSize / Screen.height; }
         }
 
         /// <summary>Screen pixels (z: distance in front of the camera) to a world point.</summary>

@@ -28,17 +28,12 @@ namespace UnityEngine
 
         public bool CompareTag(string tag)
         {
-            return this.gameObject.CompareTag(tag);
+            return this.gameObject.tag == tag;
         }
 
         public T GetComponent<T>()
         {
             return this.gameObject.GetComponent<T>();
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return this.gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)

@@ -4,23 +4,7 @@ namespace UnityEngine
     using System.Collections;
     using System.Collections.Generic;
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal bool done;
-        internal Scheduler.Wait wait;
-        internal double resumeAt;
-        internal long stamp;
-        internal Coroutine waitFor;
-    }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -30,44 +14,49 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 
     /// <summary>Runs the coroutines and Invoke calls at their places in Engine.Step.</summary>
     internal static class Scheduler
     {
-        internal enum Wait { Frame, Seconds, Fixed, EndOfFrame, Routine }
+        internal enum Wait { Frame, Seconds, Fixed, EndOfFrame }
+
+        private class Coroutine
+        {
+            internal MonoBehaviour owner;
+            internal IEnumerator routine;
+            internal bool done;
+            internal Wait wait;
+            internal double resumeAt;
+            internal long stamp;
+        }
 
         private class PendingInvoke
         {
             internal MonoBehaviour owner;
             internal string method;
             internal double at;
-            internal float rate;
-            internal bool cancelled;
         }
 
         private static readonly List<Coroutine> running = new List<Coroutine>();
         private static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         internal static long fixedSteps;
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
+        internal static void Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var coroutine = new Coroutine { owner = owner, root = routine };
-            coroutine.stack.Push(routine);
             if (!owner.gameObject.activeInHierarchy)
             {
-                coroutine.done = true;
-                return coroutine;
+                return;
             }
+            var coroutine = new Coroutine { owner = owner, routine = routine };
             running.Add(coroutine);
             Advance(coroutine);
-            return coroutine;
         }
 
         /// <summary>Stops the owner's coroutines started with routine, or all of them.</summary>
@@ -75,7 +64,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in running)
             {
-                if (ReferenceEquals(c.owner, owner) && (all || ReferenceEquals(c.root, routine)))
+                if (ReferenceEquals(c.owner, owner) && (all || ReferenceEquals(c.routine, routine)))
                 {
                     c.done = true;
                 }
@@ -84,65 +73,45 @@ namespace UnityEngine
 
         private static void Advance(Coroutine c)
         {
-            while (!c.done)
+            bool moved;
+            try
             {
-                IEnumerator top = c.stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (System.Exception exception)
-                {
-                    Engine.Log(exception);
-                    c.done = true;
+                moved = c.routine.MoveNext();
+            }
+            catch (System.Exception exception)
+            {
+                Engine.Log(exception);
+                c.done = true;
+                return;
+            }
+            if (!moved)
+            {
+                c.done = true;
+                return;
+            }
+            switch (c.routine.Current)
+            {
+                case WaitForSeconds seconds:
+                    c.wait = Wait.Seconds;
+                    c.resumeAt = Time.timeD + seconds.seconds;
+                    c.stamp = Time.frameCount;
                     return;
-                }
-                if (!moved)
-                {
-                    c.stack.Pop();
-                    c.done |= c.stack.Count == 0;
-                    continue;
-                }
-                if (c.done)
-                {
+                case WaitForFixedUpdate _:
+                    c.wait = Wait.Fixed;
+                    c.stamp = fixedSteps;
                     return;
-                }
-                switch (top.Current)
-                {
-                    case IEnumerator nested:
-                        c.stack.Push(nested);
-                        continue;
-                    case Coroutine other:
-                        if (other.done)
-                        {
-                            continue;
-                        }
-                        c.wait = Wait.Routine;
-                        c.waitFor = other;
-                        return;
-                    case WaitForSeconds seconds:
-                        c.wait = Wait.Seconds;
-                        c.resumeAt = Time.timeD + seconds.seconds;
-                        c.stamp = Time.frameCount;
-                        return;
-                    case WaitForFixedUpdate _:
-                        c.wait = Wait.Fixed;
-                        c.stamp = fixedSteps;
-                        return;
-                    case WaitForEndOfFrame _:
-                        c.wait = Wait.EndOfFrame;
-                        return;
-                    default:
-                        c.wait = Wait.Frame;
-                        c.stamp = Time.frameCount;
-                        return;
-                }
+                case WaitForEndOfFrame _:
+                    c.wait = Wait.EndOfFrame;
+                    return;
+                default:
+                    c.wait = Wait.Frame;
+                    c.stamp = Time.frameCount;
+                    return;
             }
         }
 
         /// <summary>Resumes the coroutines whose wait ends at this point of the frame
-        /// (Frame: null, WaitForSeconds and other coroutines; Fixed; EndOfFrame).</summary>
+        /// (Frame: null and WaitForSeconds; Fixed; EndOfFrame).</summary>
         internal static void Resume(Wait point)
         {
             foreach (Coroutine c in running.ToArray())
@@ -162,8 +131,7 @@ namespace UnityEngine
                         break;
                     default:
                         ready = (c.wait == Wait.Frame && c.stamp < Time.frameCount)
-                            || (c.wait == Wait.Seconds && c.stamp < Time.frameCount && Time.timeD >= c.resumeAt - 1e-5)
-                            || (c.wait == Wait.Routine && c.waitFor.done);
+                            || (c.wait == Wait.Seconds && c.stamp < Time.frameCount && Time.timeD >= c.resumeAt - 1e-5);
                         break;
                 }
                 if (ready)
@@ -174,34 +142,23 @@ namespace UnityEngine
             running.RemoveAll(c => c.done);
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float rate)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new PendingInvoke { owner = owner, method = method, at = Time.timeD + time, rate = rate });
+            invokes.Add(new PendingInvoke { owner = owner, method = method, at = Time.timeD + time });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            foreach (PendingInvoke p in invokes)
-            {
-                if (ReferenceEquals(p.owner, owner) && (method == null || p.method == method))
-                {
-                    p.cancelled = true;
-                }
-            }
-        }
-
+        /// <summary>Calls the due Invoke calls; those of destroyed objects are dropped.</summary>
         internal static void RunInvokes()
         {
             foreach (PendingInvoke p in invokes.ToArray())
             {
-                if (!p.cancelled && !p.owner.destroyed && Time.timeD >= p.at - 1e-5)
+                if (!p.owner.destroyed && Time.timeD >= p.at - 1e-5)
                 {
-                    p.cancelled = p.rate <= 0f;
-                    p.at += p.rate;
+                    invokes.Remove(p);
                     Engine.Send(p.owner, p.method);
                 }
             }
-            invokes.RemoveAll(p => p.cancelled || p.owner.destroyed);
+            invokes.RemoveAll(p => p.owner.destroyed);
         }
 
         internal static void Reset()

@@ -3,7 +3,6 @@
 namespace UnityEngine
 {
     using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
     using System.Reflection;
@@ -14,7 +13,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<Component> Components = new List<Component>();
         private static readonly List<Component> deferred = new List<Component>();
-        private static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
+        private static readonly List<Object> destroyQueue = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static int buildDepth, prefabDepth;
         private static double fixedTime;
@@ -64,7 +63,7 @@ namespace UnityEngine
 
         /// <summary>One frame: time, input, Start, FixedUpdate (one per fixed step due), Update, coroutines,
         /// Invoke calls, LateUpdate, end-of-frame coroutines, destruction, then a requested scene load.</summary>
-        public static void Step(float deltaTime = 0.02f)
+        public static void Step(float deltaTime)
         {
             Time.BeginFrame(deltaTime);
             Input.BeginFrame();
@@ -92,7 +91,7 @@ namespace UnityEngine
             SceneManager.LoadPending();
         }
 
-        public static void Run(float seconds, float deltaTime = 0.02f)
+        public static void Run(float seconds, float deltaTime)
         {
             int steps = (int) Math.Ceiling(seconds / deltaTime - 1e-4);
             for (int i = 0; i < steps; i++)
@@ -215,22 +214,21 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method on the component if it has one; an exception is logged.</summary>
-        internal static object Send(Component c, string name, object value = null)
+        internal static void Send(Component c, string name, object value = null)
         {
             MethodInfo method = FindMethod(c.GetType(), name);
             if (method == null)
             {
-                return null;
+                return;
             }
             object[] args = method.GetParameters().Length == 1 ? new[] { value } : null;
             try
             {
-                return method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
+                method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
             }
             catch (Exception exception)
             {
                 Log(exception);
-                return null;
             }
         }
 
@@ -241,10 +239,7 @@ namespace UnityEngine
                 if (!c.started && c.onEnabled && !c.destroyed && !Doomed(c))
                 {
                     c.started = true;
-                    if (Send(c, "Start") is IEnumerator routine && c is MonoBehaviour mb)
-                    {
-                        mb.StartCoroutine(routine);
-                    }
+                    Send(c, "Start");
                 }
             }
         }
@@ -276,31 +271,23 @@ namespace UnityEngine
             }
         }
 
-        internal static void Destroy(Object obj, float delay)
+        internal static void Destroy(Object obj)
         {
             if (obj == null)
             {
                 return;
             }
-            obj.doomed |= delay <= 0f;
-            destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.timeD + delay));
+            obj.doomed = true;
+            destroyQueue.Add(obj);
         }
 
         private static void RunDestroys()
         {
-            for (int i = 0; i < destroyQueue.Count;)
+            while (destroyQueue.Count > 0)
             {
-                if (destroyQueue[i].Value <= Time.timeD + 1e-5)
-                {
-                    Object obj = destroyQueue[i].Key;
-                    destroyQueue.RemoveAt(i);
-                    DestroyNow(obj);
-                    i = 0;
-                }
-                else
-                {
-                    i++;
-                }
+                Object obj = destroyQueue[0];
+                destroyQueue.RemoveAt(0);
+                DestroyNow(obj);
             }
         }
 
@@ -329,7 +316,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     Scheduler.Stop(mb, null, true);
-                    Scheduler.CancelInvoke(mb, null);
                 }
                 if (c.awoken)
                 {

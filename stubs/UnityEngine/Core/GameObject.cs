@@ -10,24 +10,12 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool isPrefab, dontDestroyOnLoad, activeSelfField = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
             Engine.Register(this);
             this.transform = new Transform();
             this.Attach(this.transform);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-            {
-                this.AddComponent(type);
-            }
         }
 
         public Transform transform { get; private set; }
@@ -58,11 +46,6 @@ namespace UnityEngine
                 this.activeSelfField = value;
                 Engine.RefreshTree(this);
             }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public T AddComponent<T>() where T : Component
@@ -116,11 +99,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return this.components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return this.GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -128,7 +106,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return this.Tree(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
+            return this.Tree(includeInactive).SelectMany(g => g.components.Where(c => !c.destroyed).OfType<T>()).ToArray();
         }
 
         public T GetComponentInParent<T>()

@@ -7,22 +7,14 @@ namespace UnityEngine
     {
         /// <summary>Runs the routine at once up to its first yield; it then resumes as the yielded value says.
         /// Not started (as in the engine) when the object is inactive.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public void StartCoroutine(IEnumerator routine)
         {
-            return Scheduler.Start(this, routine);
+            Scheduler.Start(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine)
         {
             Scheduler.Stop(this, routine, false);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
         }
 
         public void StopAllCoroutines()
@@ -33,22 +25,7 @@ namespace UnityEngine
         /// <summary>Calls the named method (any access) after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time)
         {
-            Scheduler.Invoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Scheduler.Invoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Scheduler.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Scheduler.CancelInvoke(this, methodName);
+            Scheduler.Invoke(this, methodName, time);
         }
     }
 }

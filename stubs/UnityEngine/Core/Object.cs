@@ -44,9 +44,9 @@ namespace UnityEngine
             return this.name + " (" + this.GetType().FullName + ")";
         }
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(Object obj)
         {
-            Engine.Destroy(obj, t);
+            Engine.Destroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -54,10 +54,9 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
+        public static void DontDestroyOnLoad(GameObject target)
         {
-            GameObject go = target as GameObject ?? ((Component) target).gameObject;
-            go.dontDestroyOnLoad = true;
+            target.dontDestroyOnLoad = true;
         }
 
         public static T Instantiate<T>(T original) where T : Object

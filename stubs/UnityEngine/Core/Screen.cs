@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine: Screen size (a phone held upright unless the host sets another), written from the game's calls.
+// Stand-in for the Unity engine: Screen size (a phone held upright), written from the game's calls.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
+        public static int width { get; } = 1080;
 
-        public static int height { get; set; } = 1920;
+        public static int height { get; } = 1920;
     }
 }

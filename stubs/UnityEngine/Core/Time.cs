@@ -17,7 +17,7 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get; private set; }
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
 
         public static float timeScale { get; set; } = 1f;
 
@@ -34,7 +34,6 @@ namespace UnityEngine
             timeD = 0;
             frameCount = 0;
             deltaTime = unscaledDeltaTime = 0f;
-            fixedDeltaTime = 0.02f;
             timeScale = 1f;
         }
     }

@@ -55,29 +55,15 @@ namespace UnityEngine
             set { this.SetParent(value, true); }
         }
 
-        public int childCount
-        {
-            get { return this.children.Count; }
-        }
-
         public Transform GetChild(int index)
         {
             return this.children[index];
         }
 
-        /// <summary>The child with that name; "a/b" goes down several levels.</summary>
+        /// <summary>The child with that name.</summary>
         public Transform Find(string name)
         {
-            Transform current = this;
-            foreach (string part in name.Split('/'))
-            {
-                current = current.children.Find(c => c.name == part);
-                if (current == null)
-                {
-                    return null;
-                }
-            }
-            return current;
+            return this.children.Find(c => c.name == name);
         }
 
         public IEnumerator GetEnumerator()
@@ -110,10 +96,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Moves by translation given in relativeTo's axes (world axes when null).</summary>
+        /// <summary>Moves by translation given in relativeTo's axes.</summary>
         public void Translate(Vector3 translation, Transform relativeTo)
         {
-            this.position += relativeTo == null ? translation : relativeTo.rotation * translation;
+            this.position += relativeTo.rotation * translation;
         }
 
         /// <summary>Turns by angle degrees about axis, given in the transform's own axes.</summary>

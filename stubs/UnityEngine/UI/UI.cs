@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI): buttons, toggles, sliders, text and images, written from the
 // game's calls. Nothing is drawn; they keep the values scripts set and raise their events. A host clicks with
 // OnPointerClick, as the engine does for a pointer click.
-using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -38,14 +37,10 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
 
-        [SerializeField]
-        private Image targetImage;
-
-        /// <summary>The image that shows the control: the one assigned, else the one on the same object.</summary>
+        /// <summary>The image that shows the control: the one on the same object.</summary>
         public Image image
         {
-            get { return targetImage != null ? targetImage : GetComponent<Image>(); }
-            set { targetImage = value; }
+            get { return GetComponent<Image>(); }
         }
 
         public bool IsInteractable()
@@ -191,37 +186,24 @@ namespace UnityEngine.UI
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 
         [SerializeField]
-        private float minValueField;
-
-        [SerializeField]
         private float maxValueField = 1f;
 
         [SerializeField]
         private float valueField;
 
-        /// <summary>Kept between minValue and maxValue; raises onValueChanged when it changes.</summary>
+        /// <summary>Kept between 0 and maxValue; raises onValueChanged when it changes.</summary>
         public float value
         {
             get { return valueField; }
             set
             {
-                float clamped = Mathf.Clamp(value, minValueField, maxValueField);
+                float clamped = Mathf.Clamp(value, 0f, maxValueField);
                 if (clamped == valueField)
                 {
                     return;
                 }
                 valueField = clamped;
                 onValueChanged.Invoke(clamped);
-            }
-        }
-
-        public float minValue
-        {
-            get { return minValueField; }
-            set
-            {
-                minValueField = value;
-                this.value = valueField;
             }
         }
 

@@ -59,8 +59,7 @@ namespace UnityEngine
             this.size = size;
         }
 
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
+        public Vector3 min => center - size * 0.5f;
+        public Vector3 max => center + size * 0.5f;
     }
 }

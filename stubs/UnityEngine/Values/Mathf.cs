@@ -67,14 +67,9 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        // The engine's built-in layers and the layers the game's scripts name.
+        // The layers the game's scripts name.
         private static readonly Dictionary<string, int> layers = new Dictionary<string, int>
         {
-            { "Default", 0 },
-            { "TransparentFX", 1 },
-            { "Ignore Raycast", 2 },
-            { "Water", 4 },
-            { "UI", 5 },
             { "Pony", 8 },
             { "BackgroundPony", 9 },
             { "Window", 10 },
@@ -83,7 +78,7 @@ namespace UnityEngine
         /// <summary>The layer index, or -1 for an unknown name.</summary>
         public static int NameToLayer(string layerName)
         {
-            return layerName != null && layers.TryGetValue(layerName, out int layer) ? layer : -1;
+            return layers.TryGetValue(layerName, out int layer) ? layer : -1;
         }
     }
 }

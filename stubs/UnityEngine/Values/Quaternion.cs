@@ -82,10 +82,6 @@ namespace UnityEngine
                 }
                 return new Vector3(ToDegrees360(ex), ToDegrees360(ey), ToDegrees360(ez));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         private static float ToDegrees360(double radians)

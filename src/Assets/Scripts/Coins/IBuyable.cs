@@ -6,7 +6,5 @@ namespace Assets.Scripts.Coins
     public interface IBuyable
     {
         int Price { get; }
-
-        bool BuyingAllowed { get; }
     }
 }

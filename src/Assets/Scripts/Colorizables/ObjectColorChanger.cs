@@ -1,4 +1,3 @@
-using Assets.Plugins.RichUnity.Cameras;
 using Assets.Scripts.Selectables;
 using UnityEngine;
 
@@ -43,15 +42,6 @@ namespace Assets.Scripts.Colorizables
             ColorPicker.Color = ObjectStartColor;
             ColorPicker.ColorizableObject = colorizableObject;
             UI.SetActive(true);
-
-            if (colorizableObject.MoveCameraToObject)
-            {
-                // Only x follows the object. The camera keeps its own y and z.
-                var camera = Camera.main.GetComponent<SmoothPanningCamera>();
-                Vector3 position = camera.transform.position;
-                position.x = colorizableObject.transform.position.x;
-                camera.MoveTo(position);
-            }
         }
 
         public void Apply()

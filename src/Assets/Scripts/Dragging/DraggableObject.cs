@@ -1,6 +1,5 @@
 using Assets.Plugins.RichUnity.Cameras;
 using Assets.Scripts.Managers;
-using Ponies;
 using UnityEngine;
 
 namespace Assets.Scripts.Dragging
@@ -12,7 +11,7 @@ namespace Assets.Scripts.Dragging
     /// does not pan with the pointer itself but follows the object when the pointer is near a side
     /// of the screen.
     /// </summary>
-    public class DraggableObject : MonoBehaviour
+    public abstract class DraggableObject : MonoBehaviour
     {
         /// <summary>
         /// Camera speed, in world units per second, with the pointer at the very side of the
@@ -31,18 +30,15 @@ namespace Assets.Scripts.Dragging
         public bool Dragging { get; private set; }
 
         /// <summary>
-        /// The point the pointer pulls; by default the object itself follows it.
+        /// The point the pointer pulls.
         /// </summary>
-        public virtual Vector2 Target
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
+        public abstract Vector2 Target { get; set; }
 
         /// <summary>
-        /// Height above the object's position, along its up axis, where the pointer holds it.
+        /// Height above the object's position, along its up axis, where the pointer holds it; none
+        /// by default.
         /// </summary>
-        public virtual float DraggingOffsetY { get; set; }
+        public virtual float DraggingOffsetY { get; }
 
         private Camera mainCamera;
         private SmoothPanningCamera panningCamera;
@@ -114,15 +110,9 @@ namespace Assets.Scripts.Dragging
             OnDragEnd();
         }
 
-        public virtual void OnDragBegin()
-        {
-            GrabPointer.Instance.Begin(this);
-        }
+        public abstract void OnDragBegin();
 
-        public virtual void OnDragEnd()
-        {
-            GrabPointer.Instance.End();
-        }
+        public abstract void OnDragEnd();
 
         /// <summary>
         /// Runs every dragged frame after Target has followed the pointer.

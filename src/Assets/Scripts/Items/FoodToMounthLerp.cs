@@ -12,7 +12,7 @@ namespace Assets.Scripts.Items
         /// <summary>
         /// Share of the remaining way covered per second.
         /// </summary>
-        public float Speed = 5f;
+        private const float Speed = 5f;
 
         private Pony target;
 
@@ -24,7 +24,7 @@ namespace Assets.Scripts.Items
         private void Update()
         {
             Vector3 position = this.transform.position;
-            Vector2 place = Vector2.Lerp(position, this.target.MouthPosition, this.Speed * Time.deltaTime);
+            Vector2 place = Vector2.Lerp(position, this.target.MouthPosition, Speed * Time.deltaTime);
             this.transform.position = new Vector3(place.x, place.y, position.z);
         }
     }

@@ -5,8 +5,5 @@ namespace Assets.Scripts.Items
     /// </summary>
     public interface ISuckable
     {
-        void StartSuck();
-
-        void StopSuck();
     }
 }

@@ -1,5 +1,4 @@
 using Assets.Scripts.Coins;
-using UnityEngine;
 
 namespace Assets.Scripts.Items
 {
@@ -7,18 +6,11 @@ namespace Assets.Scripts.Items
     /// Store and inventory entry of an item, kept on the root of the item's prefab. The prefab's
     /// name is the item's key in the inventory and in the saves.
     /// </summary>
-    public class ItemDescription : BuyableObject
+    public abstract class ItemDescription : BuyableObject
     {
-        [SerializeField]
-        private Save.Data.InventoryData.InventoryObjectTypes type;
-
         /// <summary>
         /// Inventory group of the item; food, toys and furniture fix it in their own descriptions.
         /// </summary>
-        public virtual Save.Data.InventoryData.InventoryObjectTypes Type
-        {
-            get { return type; }
-            set { type = value; }
-        }
+        public abstract Save.Data.InventoryData.InventoryObjectTypes Type { get; }
     }
 }

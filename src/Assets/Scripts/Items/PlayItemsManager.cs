@@ -56,19 +56,9 @@ namespace Assets.Scripts.Items
 
         private void LateUpdate()
         {
-            for (int i = playItems.Count - 1; i >= 0; i--)
+            foreach (PlayItem playItem in playItems)
             {
-                PlayItem playItem = playItems[i];
-                // An item destroyed in the room is gone from the save as well.
-                if (playItem == null)
-                {
-                    playItems.RemoveAt(i);
-                    savedItems.Remove(playItem.Data);
-                }
-                else
-                {
-                    playItem.Data.Position = playItem.transform.position;
-                }
+                playItem.Data.Position = playItem.transform.position;
             }
         }
 

@@ -19,7 +19,7 @@ namespace Assets.Scripts.Loot
     {
         public static LootBoxManager Instance { get; private set; }
 
-        public float LootBoxWaitTime = 86400f;
+        private const float LootBoxWaitTime = 86400f;
 
         private bool initialized;
         private DateTime initDateTime;

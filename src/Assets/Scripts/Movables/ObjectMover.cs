@@ -19,8 +19,7 @@ namespace Assets.Scripts.Movables
     {
         public enum MovementDirections
         {
-            Horizontal,
-            None
+            Horizontal
         }
 
         public static ObjectMover Instance;
@@ -153,7 +152,7 @@ namespace Assets.Scripts.Movables
             GameStateManager.Instance.SetPlayState();
         }
 
-        public void MoveLeft()
+        private void MoveLeft()
         {
             if (ObjectToMove.CanMoveLeft)
             {
@@ -161,7 +160,7 @@ namespace Assets.Scripts.Movables
             }
         }
 
-        public void MoveRight()
+        private void MoveRight()
         {
             if (ObjectToMove.CanMoveRight)
             {
@@ -169,17 +168,17 @@ namespace Assets.Scripts.Movables
             }
         }
 
-        public void Flip()
+        private void Flip()
         {
             ObjectToMove.SwitchFlipX();
         }
 
-        public void Apply()
+        private void Apply()
         {
             EndMovement(false);
         }
 
-        public void Cancel()
+        private void Cancel()
         {
             EndMovement(true);
         }
@@ -211,9 +210,6 @@ namespace Assets.Scripts.Movables
 
         private void UpdateMoveButtons()
         {
-            bool movable = ObjectToMove.MovementDirection == MovementDirections.Horizontal;
-            MoveLeftButton.gameObject.SetActive(movable);
-            MoveRightButton.gameObject.SetActive(movable);
             MoveLeftButton.interactable = ObjectToMove.CanMoveLeft;
             MoveRightButton.interactable = ObjectToMove.CanMoveRight;
         }

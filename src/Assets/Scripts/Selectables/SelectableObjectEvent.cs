@@ -17,11 +17,6 @@ namespace Assets.Scripts.Selectables
 
         private void OnMouseUpAsButton()
         {
-            Select();
-        }
-
-        public void Select()
-        {
             if (SelectedManager.Instance.Select(this))
             {
                 OnSelectEvent.Invoke();

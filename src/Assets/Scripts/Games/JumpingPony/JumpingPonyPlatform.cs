@@ -12,7 +12,7 @@ namespace Assets.Scripts.Games.JumpingPony
         public bool Right;
         public JumpingPonyMinigameController GameController;
 
-        public void Update()
+        private void Update()
         {
             // For example, 5 platforms 2 units apart keep a platform until the pony is 10 units
             // above it.
