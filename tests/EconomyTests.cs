@@ -53,6 +53,15 @@ namespace Tests
                 EnterHome();
             }
         }
+
+        /// <summary>Changes the first saved pony, saves, and launches again into the home scene.</summary>
+        protected void SaveAndRestart(System.Action<Ponies.PonyData> change)
+        {
+            change(Game.PoniesData.Ponies[0]);
+            DataSaveManager.Instance.Save();
+            Restart();
+            Host.Play();
+        }
     }
 
     public class EconomyTests : ShopTest

@@ -361,12 +361,5 @@ namespace Tests
         /// <summary>
         /// Leaves the game with the first pony's saved state changed, and plays again.
         /// </summary>
-        private void SaveAndRestart(System.Action<PonyData> change)
-        {
-            change(Game.PoniesData.Ponies[0]);
-            DataSaveManager.Instance.Save();
-            Restart();
-            Host.Play();
-        }
     }
 }
