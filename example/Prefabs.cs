@@ -279,6 +279,7 @@ namespace Example
             root.AddComponent<NotificationOfNeeds>();
             root.AddComponent<PonyRandomPhrases>();
             root.AddComponent<SickBeh>().term_prefab = Thermometer;
+            root.AddComponent<FoodReaction>();
             return root;
         }
 

@@ -74,11 +74,20 @@ public class PonyDialogWindowUI : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The ended pony's talk toggle is switched off too; the talk is already over when its
+    /// OnDialogClick(false) runs.
+    /// </summary>
     public void EndDialog()
     {
         RemovePhraseButtons();
         Window.SetActive(false);
+        Pony endedPony = pony;
         pony = null;
+        if (endedPony != null && endedPony.PonyPortrate != null)
+        {
+            endedPony.PonyPortrate.OpenPonyDialogToggle.isOn = false;
+        }
     }
 
     private void SayAnswer(string answerKey)

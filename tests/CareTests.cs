@@ -45,12 +45,15 @@ namespace Tests
         }
 
         /// <summary>
-        /// The player owns one more of the item, opens the inventory, pages to it and holds Place:
-        /// the item is made under the pointer and held.
+        /// The player owns one more of the item (unless bought), opens the inventory, pages to it and
+        /// holds Place: the item is made under the pointer and held.
         /// </summary>
-        private static T Place<T>(string name) where T : PlayItem
+        private static T Place<T>(string name, bool bought = false) where T : PlayItem
         {
-            Inventory.Instance.AddObject(Prefabs.PlayItems.First(d => d.name == name));
+            if (!bought)
+            {
+                Inventory.Instance.AddObject(Prefabs.PlayItems.First(d => d.name == name));
+            }
             Host.Click(Inventory.Instance.OpenInventoryButton);
             PlayItemsWindow window = PlayItemsWindow.Instance;
             while (window.ItemDescriptions[window.CurrentObjectIndex].name != name)
@@ -157,6 +160,42 @@ namespace Tests
             PlayItem puddle = Object.FindObjectsOfType<PlayItem>().Single(i => i.Name == "VomitPuddle");
             Assert.Equal(180f, puddle.transform.eulerAngles.z, 1);
             Assert.Single(SavedItems, i => i.Name == "VomitPuddle");
+        }
+
+        [Fact]
+        public void TabletFromThePotionStoreHealsASickPony()
+        {
+            Home();
+            pony.AddProperty(pony.ponyData.Health, -7);
+            pony.AddProperty(pony.ponyData.Hygiene, -7);
+            Host.Run(0.5f);
+            Assert.True(pony.ponyData.IsSick);
+            Earn(20);
+            Host.Click(HomeScene.PotionStoreButton);
+            PlayItemsWindow store = PlayItemsWindow.Instance;
+            Assert.Equal("Tablet", store.ItemDescriptions[store.CurrentObjectIndex].name);
+            Host.Click(store.BuyButton);
+            Assert.Equal((0, 1), (Coins, Owned("Tablet")));
+
+            PointAt(pony.MouthPosition);
+            Touch(Place<Food>("Tablet", true));
+            Host.Run(1.6f);
+            Assert.Equal(4, pony.ponyData.Health.CurrentValue);
+        }
+
+        [Fact]
+        public void IdlePonysEyesFollowTheHeldFood()
+        {
+            Home();
+            Transform pupil = pony.eyes.Pupils[0];
+            PointAt(pony.Position + new Vector3(4f, 0f, 0f));
+            Food apple = Place<Food>("Apple");
+            Release();
+            Grab(apple);
+            Assert.True(pupil.position.x > pupil.parent.position.x);
+            PointAt(pupil.parent.position + new Vector3(-4f, 0f, 0f));
+            Host.Run(0.2f);
+            Assert.True(pupil.position.x < pupil.parent.position.x);
         }
 
         [Fact]
@@ -268,6 +307,30 @@ namespace Tests
             Assert.False(worn.IsDirty);
             Assert.Single(Object.FindObjectsOfType<PlayItem>(), i => i.Name == "DirtyDiaper");
             Assert.Equal(new[] { "DirtyDiaper" }, SavedItems.Select(i => i.Name));
+        }
+
+        [Fact]
+        public void DirtyDiaperAndPuddleLetGoOverTheBinAreThrownAway()
+        {
+            Home(Age.Baby);
+            pony.SetProperty(pony.ponyData.Hygiene, 5);
+            PointAt(pony.Position);
+            Touch(Place<Diaper>("Diaper"));
+            Release();
+            PlayItem dirty = Object.FindObjectsOfType<PlayItem>().Single(i => i.Name == "DirtyDiaper");
+            Grab(dirty);
+            PointAt(HomeScene.Trash.transform.position);
+            dirty.gameObject.SendMessage("OnTriggerEnter2D", HomeScene.Trash);
+            Assert.True(dirty != null);
+            Release();
+            Assert.True(dirty == null);
+
+            PlayItem puddle = Place<PlayItem>("VomitPuddle");
+            puddle.gameObject.SendMessage("OnTriggerEnter2D", HomeScene.Trash);
+            Release();
+            Assert.True(puddle == null);
+            Assert.Empty(SavedItems);
+            Assert.Equal(0, Owned("VomitPuddle"));
         }
 
         [Fact]

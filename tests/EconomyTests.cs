@@ -343,8 +343,11 @@ namespace Tests
             var video = Object.FindObjectsOfType<RewardedVideoUI>().Single();
             Assert.True(video.ShowVideoButton.gameObject.activeSelf);
             Host.Click(HomeScene.Pauser.GetComponent<Button>());
+            Assert.False(video.YesButton.gameObject.activeInHierarchy);
 
+            Host.Click(video.ShowVideoButton);
             Host.Click(video.YesButton);
+            Assert.False(video.YesButton.gameObject.activeInHierarchy);
             Host.Run(0.5f);
             Assert.Equal(11, Rubies);
             Assert.Equal(1f, Time.timeScale);

@@ -341,8 +341,8 @@ namespace Tests
             Host.Click(dialog.PhraseButtonsParent.GetComponentsInChildren<Button>()[2]);
             Assert.Equal("Bye! See you soon!", PonyPhrasesUISpawner.instance.GetComponentInChildren<Text>().text);
             Assert.False(dialog.Window.activeSelf);
+            Assert.False(talk.isOn);
 
-            Host.Click(talk);
             Host.Click(talk);
             Assert.True(dialog.Window.activeSelf);
             pony.ChangeLocation(LootBoxScene.Name);
@@ -351,8 +351,12 @@ namespace Tests
 
             pony.ChangeLocation(HomeScene.Name);
             pony.CheckLocation();
+            Host.Click(talk);
+            Assert.True(dialog.Window.activeSelf);
             pony.AddProperty(pony.ponyData.Rest, -2);
             pony.SleepRequest();
+            Assert.False(dialog.Window.activeSelf);
+            Assert.False(talk.isOn);
             Host.Click(talk);
             Assert.False(dialog.Window.activeSelf);
             Assert.Null(dialog.pony);

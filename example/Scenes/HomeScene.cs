@@ -25,6 +25,7 @@ using Assets.Scripts.UI.Minigames;
 using Assets.Scripts.UI.OptionsButtons;
 using Assets.Scripts.UI.Ponies;
 using Ponies;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.UI;
 using StateChangedObjectEnabler = Assets.Plugins.RichUnity.Types.SelectableComponents.StateChanged.StateChangedObjectEnabler;
@@ -44,6 +45,7 @@ namespace Example.Scenes
         public static RoomsBuilder RoomsBuilder;
         public static Button FoodStoreButton;
         public static Button ToyStoreButton;
+        public static Button PotionStoreButton;
         public static Button FurnitureStoreButton;
         public static Button FurnitureInventoryButton;
         public static Button MinigamesButton;
@@ -52,6 +54,7 @@ namespace Example.Scenes
         public static GamePauser Pauser;
         public static Button ResumeButton;
         public static Collider2D Toilet;
+        public static Collider2D Trash;
         public static Fireplace Fireplace;
 
         public static void Build()
@@ -64,6 +67,7 @@ namespace Example.Scenes
             BuildColorChanging(canvas);
             BuildRooms(canvas);
             BuildToilet();
+            BuildTrash();
             BuildFireplace();
             BuildZoom(canvas);
             BuildGrabPointer();
@@ -210,6 +214,15 @@ namespace Example.Scenes
             Toilet.transform.position = new Vector3(-26f, -3f, PonyConstants.PlayLayerZ);
         }
 
+        /// <summary>A trash bin beside the toilet: an item let go over it is thrown away.</summary>
+        private static void BuildTrash()
+        {
+            Trash = Make.Renderer("Trash", null).gameObject.AddComponent<Collider2D>();
+            Trash.isTrigger = true;
+            Trash.tag = "Trash";
+            Trash.transform.position = new Vector3(-22f, -3f, PonyConstants.PlayLayerZ);
+        }
+
         /// <summary>
         /// A fireplace in the right room: its button lights and puts out the fire; the warm area is
         /// part of the fire, so it is off while the fire is.
@@ -297,6 +310,8 @@ namespace Example.Scenes
             var store = Make.Object<OpenStore>("OpenStore", canvas);
             FoodStoreButton = Make.Button("FoodStoreButton", store.transform, store.OpenFoodStore);
             ToyStoreButton = Make.Button("ToyStoreButton", store.transform, store.OpenToyStore);
+            PotionStoreButton = Make.Button("PotionStoreButton", store.transform, playItemsWindow.SetPotionType);
+            PotionStoreButton.onClick.AddListener(playItemsWindow.OpenAsStore);
             FurnitureStoreButton = Make.Button("FurnitureStoreButton", store.transform, furnitureWindow.OpenAsStore);
             FurnitureInventoryButton = Make.Button("FurnitureInventoryButton", store.transform, furnitureWindow.OpenAsInventory);
         }
@@ -426,7 +441,12 @@ namespace Example.Scenes
             Make.Object<Banner>("Banner");
             var video = Make.Object<RewardedVideoUI>("RewardedVideoUI", canvas);
             video.ShowVideoButton = Make.Button("ShowVideoButton", video.transform);
-            video.YesButton = Make.Button("YesButton", video.transform);
+            // The offer opens from the video button and closes on Yes, whose click RewardedVideoUI
+            // binds to the video at run time.
+            GameObject offer = Make.Object("VideoOffer", video.transform, false);
+            video.ShowVideoButton.onClick.AddListener(() => offer.SetActive(true));
+            video.YesButton = Make.Button("YesButton", offer.transform);
+            UnityEventTools.AddPersistentListener(video.YesButton.onClick, () => offer.SetActive(false));
         }
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for the Unity engine: UnityEngine.Events (UnityAction delegates and UnityEvent lists of listeners),
+// Stand-in for the Unity engine: UnityEngine.Events (UnityAction delegates and UnityEvent lists of listeners, and the
+// editor's UnityEventTools that stores a call with the object),
 // written from the game's calls. Listeners live in a [Serializable] list, so Instantiate copies and re-binds them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -13,6 +15,14 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         private List<UnityAction> listeners = new List<UnityAction>();
+
+        /// <summary>The calls stored with the object, as the editor wires them: RemoveAllListeners keeps them.</summary>
+        private List<UnityAction> persistentListeners = new List<UnityAction>();
+
+        internal void AddPersistentListener(UnityAction call)
+        {
+            persistentListeners.Add(call);
+        }
 
         public void AddListener(UnityAction call)
         {
@@ -34,7 +44,7 @@ namespace UnityEngine.Events
         /// whose target object has been destroyed is skipped.</summary>
         public void Invoke()
         {
-            foreach (UnityAction listener in listeners.ToArray())
+            foreach (UnityAction listener in persistentListeners.Concat(listeners).ToArray())
             {
                 if (!(listener.Target is Object target) || target != null)
                 {
@@ -76,6 +86,20 @@ namespace UnityEngine.Events
                     listener(arg0);
                 }
             }
+        }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    using UnityEngine.Events;
+
+    /// <summary>What the inspector does when a call is wired to an event; the host that builds the scenes uses it.</summary>
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
+        {
+            unityEvent.AddPersistentListener(call);
         }
     }
 }
