@@ -312,25 +312,18 @@ namespace Tests
         [Fact]
         public void DirtyDiaperAndPuddleLetGoOverTheBinAreThrownAway()
         {
-            Home(Age.Baby);
-            pony.SetProperty(pony.ponyData.Hygiene, 5);
-            PointAt(pony.Position);
-            Touch(Place<Diaper>("Diaper"));
-            Release();
-            PlayItem dirty = Object.FindObjectsOfType<PlayItem>().Single(i => i.Name == "DirtyDiaper");
-            Grab(dirty);
+            Home();
             PointAt(HomeScene.Trash.transform.position);
-            dirty.gameObject.SendMessage("OnTriggerEnter2D", HomeScene.Trash);
-            Assert.True(dirty != null);
-            Release();
-            Assert.True(dirty == null);
-
-            PlayItem puddle = Place<PlayItem>("VomitPuddle");
-            puddle.gameObject.SendMessage("OnTriggerEnter2D", HomeScene.Trash);
-            Release();
-            Assert.True(puddle == null);
+            foreach (string name in new[] { "DirtyDiaper", "VomitPuddle" })
+            {
+                PlayItem item = Place<PlayItem>(name);
+                item.gameObject.SendMessage("OnTriggerEnter2D", HomeScene.Trash);
+                Assert.True(item != null);
+                Release();
+                Assert.True(item == null);
+                Assert.Equal(0, Owned(name));
+            }
             Assert.Empty(SavedItems);
-            Assert.Equal(0, Owned("VomitPuddle"));
         }
 
         [Fact]

@@ -208,19 +208,23 @@ namespace Example.Scenes
         /// <summary>A toilet in the left room: poop dropped into it is disposed of.</summary>
         private static void BuildToilet()
         {
-            Toilet = Make.Renderer("Toilet", null).gameObject.AddComponent<Collider2D>();
-            Toilet.isTrigger = true;
-            Toilet.tag = "Toilet";
-            Toilet.transform.position = new Vector3(-26f, -3f, PonyConstants.PlayLayerZ);
+            Toilet = Bin("Toilet", -26f);
         }
 
         /// <summary>A trash bin beside the toilet: an item let go over it is thrown away.</summary>
         private static void BuildTrash()
         {
-            Trash = Make.Renderer("Trash", null).gameObject.AddComponent<Collider2D>();
-            Trash.isTrigger = true;
-            Trash.tag = "Trash";
-            Trash.transform.position = new Vector3(-22f, -3f, PonyConstants.PlayLayerZ);
+            Trash = Bin("Trash", -22f);
+        }
+
+        /// <summary>A trigger on the play layer, named and tagged alike, that items dropped into are taken by.</summary>
+        private static Collider2D Bin(string tag, float x)
+        {
+            var bin = Make.Renderer(tag, null).gameObject.AddComponent<Collider2D>();
+            bin.isTrigger = true;
+            bin.tag = tag;
+            bin.transform.position = new Vector3(x, -3f, PonyConstants.PlayLayerZ);
+            return bin;
         }
 
         /// <summary>
