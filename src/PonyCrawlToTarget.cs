@@ -164,6 +164,7 @@ public class PonyCrawlToTarget : MonoBehaviour
         targFood.GetComponent<Rigidbody2D>().drag = 1;
 
         Destroy(targFood.gameObject.GetComponent<FoodToMounthLerp>());
+        targFood.OnCollisionEvent -= OnCollisionWithFood;
         targFood = null;
     }
 
@@ -226,9 +227,12 @@ public class PonyCrawlToTarget : MonoBehaviour
                     }
                 }
 
-                // The collision handler is added only when the nearest food changes.
+                // The collision handler moves from the old target only when the nearest food
+                // changes.
                 if (minFood != null && targFood != minFood)
                 {
+                    if (targFood != null)
+                        targFood.OnCollisionEvent -= OnCollisionWithFood;
                     targFood = minFood;
                     targFood.OnCollisionEvent += OnCollisionWithFood;
                 }

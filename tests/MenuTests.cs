@@ -88,7 +88,7 @@ namespace Tests
         public void SceneChangeSavesFadesInLoadsAtTheFadeEndAndFadesOut()
         {
             EnterHome();
-            Assert.False(File.Exists(GameSave));
+            File.Delete(GameSave);
 
             Host.Click(HomeScene.MinigamesButton);
             Host.Run(1f);

@@ -305,7 +305,7 @@ namespace Tests
             pony.AddProperty(pony.ponyData.Hygiene, 1);
             Host.Run(0.5f);
             Assert.False(pony.ponyData.IsSick);
-            Assert.False(thermometer.gameObject.activeSelf);
+            Assert.True(thermometer == null);
         }
 
         [Fact]

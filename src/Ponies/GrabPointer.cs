@@ -73,10 +73,10 @@ namespace Ponies
             float commonMagn = commonWay.magnitude;
             float kLine_scalex = Line.sprite.bounds.max.x - Line.sprite.bounds.min.x;
             Vector3 localScale = Line.transform.localScale;
-            // The line is stretched to the pointer-to-object distance and divided by the pointer's
-            // own x scale. Sprite width enters twice: width 0.5, distance 2, pointer scale 1 gives
-            // 0.5 * 2 * 0.5 * 4.5 / 1 = 2.25.
-            localScale.x = kLine_scalex * commonMagn * kLine_scalex * 4.5f / transform.localScale.x;
+            // The line is stretched to the pointer-to-object distance, divided by the sprite's
+            // width and the pointer's own x scale: width 0.5, distance 2, pointer scale 1 gives
+            // 2 / 0.5 / 1 = 4.
+            localScale.x = commonMagn / kLine_scalex / transform.localScale.x;
             Line.transform.localScale = localScale;
             Vector3 angles = Line.gameObject.transform.eulerAngles;
             angles.z = Vector3Utils.AngleX(commonWay);

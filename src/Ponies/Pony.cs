@@ -851,7 +851,8 @@ namespace Ponies
                 }
             }
 
-            // Pauses all timers, including AgeUpdate. Ressurect resumes all of them.
+            // Pauses all timers, including AgeUpdate. Ressurect resumes them, but for HealthReduce
+            // and RestIncrease, as the revived pet is awake and fed.
             eventTimersBundle.PauseAll();
         }
 
@@ -881,6 +882,8 @@ namespace Ponies
                 SetProperty(ponyData.Hygiene, 5);
 
             eventTimersBundle.ResumeAll();
+            eventTimersBundle.PauseTimer("HealthReduce");
+            eventTimersBundle.PauseTimer("RestIncrease");
             moodManager.UpdateCondition();
         }
 

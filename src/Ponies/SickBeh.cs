@@ -83,9 +83,9 @@ namespace Ponies
         {
             if (term != null)
             {
-                // The thermometer is deactivated and forgotten, and a later sickness creates a new
+                // The thermometer is destroyed and forgotten, and a later sickness creates a new
                 // one.
-                term.SetActive(false);
+                Destroy(term);
                 term = null;
             }
         }

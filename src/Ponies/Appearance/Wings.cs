@@ -156,6 +156,7 @@ namespace Ponies.Appearance
 
         public void Die()
         {
+            isFlying = false;
             animator.enabled = false;
             wingsTimerBundle.PauseAll();
         }

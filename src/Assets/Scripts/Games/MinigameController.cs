@@ -140,8 +140,6 @@ namespace Assets.Scripts.Games
         {
             base.OnDefeatHappened();
 
-            SaveEarnedCoins();
-
             var coinUI = MinigameCoinUI.Instance;
             coinUI.Lerper.Increase();
 
@@ -165,6 +163,9 @@ namespace Assets.Scripts.Games
                 VictorySoundSource.SoundClip = VictorySoundBundle.Clips[0];
                 VictorySoundSource.PlaySound();
             }
+
+            // Saved after the high score is set, since the flag skips the later save.
+            SaveEarnedCoins();
 
             gameOverUI.SetScore(Score.CurrentValue, minigameData.HighScore, beat);
             gameOverUI.SetEarnedCoins(EarnedCoins);

@@ -115,7 +115,7 @@ namespace Assets.Scripts.Items
                     {
                         // Ends the active drag so the pointer does not keep holding a destroyed
                         // object.
-                        if (GrabPointer.Instance != null && GrabPointer.Instance.DraggableObject != null)
+                        if (GrabPointer.Instance != null && GrabPointer.Instance.DraggableObject != null && GrabPointer.Instance.DraggableObject.gameObject == gameObject)
                         {
                             GrabPointer.Instance.DraggableObject.End();
                         }
@@ -158,10 +158,10 @@ namespace Assets.Scripts.Items
         {
             base.OnTriggerExit2D(collision);
 
-            if (collision.CompareTag("Pony"))
+            if (collision.CompareTag("Pony") && collision.transform.parent.GetComponent<Pony>() == pony)
             {
-                // Leaving cancels the pending and looping timers without firing them, so no bite
-                // happens after exit.
+                // The eating pony's leaving cancels the pending and looping timers without firing
+                // them, so no bite happens after exit.
                 StartEatTimer.EndNoEvent();
                 NextHrumHrumTimer.Looped = false;
                 NextHrumHrumTimer.EndNoEvent();

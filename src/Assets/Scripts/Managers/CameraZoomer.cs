@@ -325,11 +325,12 @@ namespace Assets.Scripts.Managers
         private void UpdateButtons()
         {
             // At index 0 with distance zoom on, zoom-down is rewired to open the swipe view;
-            // between the ends it is rewired back to a normal step.
+            // at any other index it is rewired back to a normal step.
             if (ZoomIndex >= ZoomNumber)
             {
                 ZoomUpButton.interactable = false;
                 ZoomDownButton.interactable = true;
+                SetZoomDownAction();
             }
             else if (ZoomIndex <= 0)
             {

@@ -100,6 +100,10 @@ namespace Assets.Scripts.Managers
 
         public void OnYesButtonClick()
         {
+            // A paid creation needs a balance that covers the price; otherwise Yes does nothing.
+            if (sceneData != null && !MasterOfCoin.Instance.CoinEnough(GamePonyCreator.PonyCreationPrice))
+                return;
+
             string destination;
 
             if (sceneData != null)
@@ -109,14 +113,16 @@ namespace Assets.Scripts.Managers
 
             LocationChangeManager.Instance.BeginChangeLocation(destination, true);
 
-            // The coins are taken without a balance check here, so the price can push the balance
-            // below zero.
             if (sceneData != null)
                 MasterOfCoin.Instance.CoinValue.AddValue(-GamePonyCreator.PonyCreationPrice);
 
-            // Apply runs after the location change has begun, so the save must still be reachable
-            // while the scene is unloading.
+            // Apply runs after the location change has begun, as that loads the game data the pony
+            // is added to.
             Apply();
+
+            // The change saved before the pony was added and the price taken, so both are saved
+            // here.
+            DataSaveManager.Instance.Save();
         }
 
         public void RandomCreation()

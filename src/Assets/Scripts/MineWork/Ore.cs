@@ -68,7 +68,7 @@ namespace Assets.Scripts.MineWork
 
             Hardness.Init();
                            
-            CurrentValueText.text = Hardness.MaxValue.ToString();
+            MaxValueText.text = Hardness.MaxValue.ToString();
             Slider.maxValue = Hardness.MaxValue;
 
             UpdateUIBar();

@@ -8,12 +8,13 @@ namespace Assets.Scripts.Utils
 	public static class IEnumerableExtentions
 	{
 		/// <summary>
-		/// An empty collection throws ArgumentException, because Range(0, 0) is rejected.
+		/// An empty collection throws ArgumentException, because Range(0, 0) is rejected. The
+		/// float draw may return its upper bound, which is taken as the last element.
 		/// </summary>
 		public static T RandomElement<T>(this IEnumerable<T> collection){
 			List<T> list = Enumerable.ToList (collection);
 
-			int index = (int)Interval.Range(0, list.Count, 1).Random;
+			int index = Math.Min((int)Interval.Range(0, list.Count, 1).Random, list.Count - 1);
 
 			T result = list [index];
 			return result;

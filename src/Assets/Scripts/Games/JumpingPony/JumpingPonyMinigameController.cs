@@ -79,8 +79,9 @@ namespace Assets.Scripts.Games.JumpingPony
         {
             base.Update();
 
-            // Clicks over UI are ignored so buttons don't cause jumps.
-            if (Input.GetMouseButtonDown(0) && !Assets.Scripts.Utils.UserInterfaceUtils.PointerOverUIObject)
+            // Clicks over UI are ignored so buttons don't cause jumps, and so is any click after
+            // the defeat.
+            if (Input.GetMouseButtonDown(0) && !Assets.Scripts.Utils.UserInterfaceUtils.PointerOverUIObject && State != GameStates.Defeat)
             {
                 Vector3 clickPos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
 

@@ -74,9 +74,13 @@ namespace Assets.Scripts.Games.PaintThePony
 			// has just deactivated this face.
 			if (!gameObject.activeSelf)
 				return;
-			StopCoroutine(ShowCheeksCoroutine());
-			StartCoroutine(ShowCheeksCoroutine());
+			if (showCheeks != null)
+				StopCoroutine(showCheeks);
+			showCheeks = ShowCheeksCoroutine();
+			StartCoroutine(showCheeks);
 		}
+
+		private IEnumerator showCheeks;
 
 		private IEnumerator ShowCheeksCoroutine()
 		{

@@ -228,6 +228,14 @@ namespace Assets.Scripts.UI.ItemsWindows
                 SetActiveInventoryItemUI(false);
             }            
 
+            // An item that may not be bought moves the store to the nearest one that may,
+            // preferring the earlier one, as store paging does.
+            if (!ItemDescriptions[CurrentObjectIndex].BuyingAllowed)
+            {
+                UpdateButtons();
+                CurrentObjectIndex = CurrentObjectIndex != prevObjectIndex ? prevObjectIndex : nextObjectIndex;
+            }
+
             SetCurrentObjectUI();
             UpdateButtons();
 

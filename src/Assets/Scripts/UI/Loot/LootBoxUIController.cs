@@ -28,7 +28,7 @@ namespace Assets.Scripts.UI.Loot
     public Button BackButton;
     
     /// <summary>
-    /// Stays null when no PPNGameData exists, and the back button then has no scene to return to.
+    /// Stays null when no PPNGameData exists, and the back button then returns to the main menu.
     /// </summary>
     SceneData sceneData;
     public Plugins.RichUnity.Lerps.Lerper LootBoxShowHideLerper;
@@ -185,7 +185,7 @@ namespace Assets.Scripts.UI.Loot
     
     private void OnBackButtonClick()
     {
-      LocationChangeManager.Instance.BeginChangeLocation(sceneData.SceneName, true);
+      LocationChangeManager.Instance.BeginChangeLocation(sceneData != null ? sceneData.SceneName : "MainMenu", true);
     }
     
     /// <summary>

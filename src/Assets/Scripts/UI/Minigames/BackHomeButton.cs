@@ -14,7 +14,7 @@ namespace Assets.Scripts.UI.Minigames
   {
     public Button Button;
     /// <summary>
-    /// Null when no game data was found; OnClick then has no scene name.
+    /// Null when no game data was found; OnClick then returns to the main menu.
     /// </summary>
     SceneData sceneData;
     public void Start()
@@ -30,7 +30,7 @@ namespace Assets.Scripts.UI.Minigames
 
     public void OnClick()
     {
-      LocationChangeManager.Instance.BeginChangeLocation(sceneData.SceneName, true);
+      LocationChangeManager.Instance.BeginChangeLocation(sceneData != null ? sceneData.SceneName : "MainMenu", true);
     }
   }
 }

@@ -71,6 +71,10 @@ namespace Assets.Scripts.UI.Ponies
 			Pony.OnDisablePony += OnDisablePony;
 		}
 
+		private void OnDestroy(){
+			Pony.OnDisablePony -= OnDisablePony;
+		}
+
 		private void OnRipPonyButtonClick(){
 			PoniesHudUI.OpenSendPonyToParadiseQuestion(Pony);
 		}
@@ -102,9 +106,9 @@ namespace Assets.Scripts.UI.Ponies
 			Debug.Log("Toggle is on:" + ActiveImage.enabled);
 			// Death face and death buttons switch together. The button swap waits until the
 			// sub-buttons finish collapsing, and only if the portrait is selected.
-			if (PonyData.state == State.Death && !deadButtonsShowed) {
+			if (PonyData.state == State.Death) {
 				ActivateFace(DeathFace);
-				if (ActiveImage.enabled) {
+				if (ActiveImage.enabled && !deadButtonsShowed) {
 					SubbuttonsLerper.Decrease();
 					// The listener removes itself in ShowDeathButtons, so it fires once per
 					// collapse.
@@ -215,9 +219,7 @@ namespace Assets.Scripts.UI.Ponies
 			OpenPonyDialogToggle.isOn = false;
 			OpenPonyDialogToggle.onValueChanged.Invoke(false);
 			PonyDialogWindowUI.instance.EndDialog();
-			if (!Pony.gameObject.activeInHierarchy) {
-				OpenPonyDialogToggle.interactable = false;
-			}
+			OpenPonyDialogToggle.interactable = Pony.gameObject.activeInHierarchy;
 			if (value) {
 				UpdateHudValues();
 				if (PonyData.Location == SceneManager.GetActiveScene().name) {
