@@ -111,12 +111,18 @@ namespace Tests
         {
             Home();
             pony.SetProperty(pony.ponyData.Satiety, 4);
-            PointAt(pony.Position + new Vector3(4f, 0f, 0f));
+            PointAt(pony.Position + new Vector3(8f, 0f, 0f));
+            Food carrot = Place<Food>("Carrot");
+            Release();
+            Host.Run(6f);
+            PointAt(pony.Position + new Vector3(3f, 0f, 0f));
             Food apple = Place<Food>("Apple");
             Release();
             Host.Run(6f);
             Assert.True(pony.body.GetComponent<Rigidbody2D>().velocity.x > 0f);
 
+            carrot.gameObject.SendMessage("OnCollisionStay2D", new Collision2D(pony.body.GetComponent<Collider2D>(), Vector2.zero));
+            Assert.False(carrot.GetComponent<Collider2D>().isTrigger);
             apple.gameObject.SendMessage("OnCollisionStay2D", new Collision2D(pony.body.GetComponent<Collider2D>(), Vector2.zero));
             float distance = (apple.transform.position - pony.MouthPosition).magnitude;
             Host.Run(0.5f);

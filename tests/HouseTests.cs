@@ -80,6 +80,12 @@ namespace Tests
             Relaunch();
             MovableObject restored = Object.FindObjectsOfType<MovableObject>().Single();
             Assert.Equal((1.5f, -1f), (restored.ObjectPosition.x, restored.FlipX));
+
+            Furniture.ItemDescriptions[3].BuyingAllowed = false;
+            Inventory.Instance.AddObject(Furniture.ItemDescriptions[3]);
+            Host.Click(HomeScene.FurnitureInventoryButton);
+            Host.Click(HomeScene.FurnitureStoreButton);
+            Assert.Equal("Lamp", Furniture.ItemDescriptions[Furniture.CurrentObjectIndex].name);
         }
 
         [Fact]
@@ -312,6 +318,10 @@ namespace Tests
             Relaunch();
             Assert.Equal(30f, Camera.main.transform.position.x);
             Assert.Equal(HomeScene.Name, Game.SceneData.SceneName);
+
+            CameraZoomer.Instance.SetZoom(3);
+            Zoom(CameraZoomer.Instance.ZoomDownButton, 1);
+            Assert.Equal((2, GameStateManager.States.Play), (CameraZoomer.Instance.ZoomIndex, GameStateManager.Instance.State));
         }
 
         [Theory]

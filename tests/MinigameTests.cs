@@ -123,6 +123,11 @@ namespace Tests
             Assert.Equal(GameController.GameStates.Defeat, Jumping.State);
             Assert.Equal("00:00", TimerMinigameUI.Instance.TimerText.text);
             Assert.Equal("2", MinigameGameOverUI.Instance.ScoreAmountText.text);
+
+            Tap(NextPlatform(3).Right);
+            Assert.Equal((GameController.GameStates.Defeat, 2), (Jumping.State, (int) Jumping.Score));
+            Restart();
+            Assert.Equal(2, Stable.MinigamesData.MinigamesDict["Jumping Pony"].HighScore);
         }
 
         [Fact]

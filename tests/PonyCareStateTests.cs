@@ -290,6 +290,21 @@ namespace Tests
         }
 
         [Fact]
+        public void APegasusThatDiesInFlightStopsFlying()
+        {
+            EnterHome();
+            SaveAndRestart(data => data.race = Race.Pegas);
+            Ponies.Appearance.Wings wings = FirstPony.body.wingsBehaviour;
+            for (float time = 0f; !wings.IsFlying && time < 60f; time += 1f)
+            {
+                Host.Run(1f);
+            }
+            Assert.True(wings.IsFlying);
+            Kill(FirstPony);
+            Assert.False(wings.IsFlying);
+        }
+
+        [Fact]
         public void RevivingWithoutEnoughRubiesIsRefused()
         {
             EnterHome();

@@ -59,7 +59,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ALaterPonyCostsTheCreationPriceAndPrevCreatesNothing()
+        public void ALaterPonyCostsTheCreationPriceIsSavedAtOnceAndPrevOrTooFewCoinsCreateNothing()
         {
             EnterHome();
             MasterOfCoin.Instance.CoinValue.CurrentValue = GamePonyCreator.PonyCreationPrice + 500;
@@ -81,6 +81,16 @@ namespace Tests
             Assert.Equal(500, Coins);
             Assert.Equal(2, Game.PoniesData.Ponies.Count);
             Assert.Equal(2, PoniesManager.Instance.Ponies.Count(pony => pony.EnableBody));
+
+            Restart();
+            Host.Play();
+            Assert.Equal((500, 2), (Coins, Game.PoniesData.Ponies.Count));
+            Host.Click(HomeScene.NewPonyButton);
+            Assert.True(Host.RunUntilScene(PonyCreationScene.Name));
+            Host.Click(PonyCreationScene.Manager.YesButton);
+            Host.Run(2f);
+            Assert.Equal(PonyCreationScene.Name, Host.SceneName);
+            Assert.Equal((500, 2), (Coins, Game.PoniesData.Ponies.Count));
         }
 
         [Fact]
@@ -327,6 +337,9 @@ namespace Tests
             Assert.True(portrait.RessurectPonyButton.gameObject.activeSelf);
             Assert.True(portrait.RipPonyButton.gameObject.activeSelf);
             Assert.False(portrait.EditPonyButton.gameObject.activeSelf);
+            pony.SetState(State.Death);
+            Host.Run(1f);
+            Assert.True(portrait.DeathFace.activeSelf);
 
             int rubies = Rubies;
             Host.Click(portrait.RessurectPonyButton);
@@ -412,6 +425,10 @@ namespace Tests
             Vector3 target = Camera.main.ScreenToWorldPoint(pointer);
             Assert.Equal(target.x, head.transform.position.x, 3);
             Assert.Equal(target.y, head.transform.position.y, 3);
+            GrabPointer grab = GrabPointer.Instance;
+            Transform dragged = grab.DraggableObject.transform;
+            Vector3 end = dragged.position + dragged.up * grab.DraggableObject.DraggingOffsetY / 2;
+            Assert.Equal((end - grab.transform.position).magnitude, grab.Line.sprite.bounds.size.x * grab.Line.transform.lossyScale.x, 3);
 
             Input.SetMouseButton(0, false);
             Host.Run(0.1f);
