@@ -24,6 +24,8 @@ namespace Assets.Scripts.Games.PaintThePony
 		public int RowIndex { get; set; }
 		public int ColumnIndex { get; set; }
 
+		private IEnumerator showCheeks;
+
 		/// <summary>
 		/// Relies on the order of FaceSprites: index 1 is the horn and index 2 the cheeks.
 		/// SetColorPack tints all of them with the body colour.
@@ -79,8 +81,6 @@ namespace Assets.Scripts.Games.PaintThePony
 			showCheeks = ShowCheeksCoroutine();
 			StartCoroutine(showCheeks);
 		}
-
-		private IEnumerator showCheeks;
 
 		private IEnumerator ShowCheeksCoroutine()
 		{
