@@ -68,10 +68,10 @@ public class Diaper : Toy
     /// </summary>
     public void PutOff()
     {
-        Vector3 cameraPos = this.transform.position;
-        cameraPos.z = 2.67f;
-        cameraPos.x -= 1f;
-        GameObject dirtyDiaper = Instantiate(DiaperDirty, cameraPos, Quaternion.identity);
+        Vector3 dirtyDiaperPos = this.transform.position;
+        dirtyDiaperPos.z = Ponies.PonyConstants.PlayLayerZ;
+        dirtyDiaperPos.x -= 1f;
+        GameObject dirtyDiaper = Instantiate(DiaperDirty, dirtyDiaperPos, Quaternion.identity);
 
         PlayItemsManager.Instance.AddPlayItem(dirtyDiaper.GetComponent<PlayItem>());
 

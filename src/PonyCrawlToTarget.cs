@@ -93,7 +93,7 @@ public class PonyCrawlToTarget : MonoBehaviour
         else if (targFood != null)
         {
             // A full pony lets go of the food it was heading for.
-            if (pony.ponyData.Satiety == 10)
+            if (pony.ponyData.Satiety == PonyConstants.MaxProperty)
             {
                 DropFood();
                 return;
@@ -174,20 +174,20 @@ public class PonyCrawlToTarget : MonoBehaviour
         targPony = null;
         if (PoniesManager.Instance != null)
         {
-            List<Pony> list = PoniesManager.Instance.Ponies;
+            List<Pony> ponies = PoniesManager.Instance.Ponies;
 
             float minDist = float.MaxValue;
-            for (var i = 0; i < list.Count; ++i)
+            for (var i = 0; i < ponies.Count; ++i)
             {
-                if (list[i].body != null && list[i].body.gameObject.activeSelf)
+                if (ponies[i].body != null && ponies[i].body.gameObject.activeSelf)
                 {
                     // The two Fun bands cannot overlap, so a pony never picks itself.
-                    if (pony.ponyData.Fun > 8 && list[i].ponyData.Fun <= 4)
+                    if (pony.ponyData.Fun > 8 && ponies[i].ponyData.Fun <= 4)
                     {
-                        float dist = (transform.position - list[i].body.transform.position).magnitude;
+                        float dist = (transform.position - ponies[i].body.transform.position).magnitude;
                         if (dist < minDist)
                         {
-                            targPony = list[i];
+                            targPony = ponies[i];
                             minDist = dist;
                         }
                     }
@@ -208,21 +208,21 @@ public class PonyCrawlToTarget : MonoBehaviour
 
         if (pony.ponyData.Satiety <= 4)
         {
-            Food[] foodies = FindObjectsOfType<Food>();
-            if (foodies != null)
+            Food[] foods = FindObjectsOfType<Food>();
+            if (foods != null)
             {
                 Food minFood = null;
                 float minDist = float.MaxValue;
-                for (var i = 0; i < foodies.Length; ++i)
+                for (var i = 0; i < foods.Length; ++i)
                 {
                     // Food with a trigger collider is already being eaten, so it is skipped.
-                    if (!foodies[i].GetComponent<Collider2D>().isTrigger)
+                    if (!foods[i].GetComponent<Collider2D>().isTrigger)
                     {
-                        float dist = (foodies[i].transform.position - body.transform.position).magnitude;
+                        float dist = (foods[i].transform.position - body.transform.position).magnitude;
                         if (dist < minDist)
                         {
                             minDist = dist;
-                            minFood = foodies[i];
+                            minFood = foods[i];
                         }
                     }
                 }

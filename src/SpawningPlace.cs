@@ -20,7 +20,7 @@ public class SpawningPlace : MonoBehaviour{
 	}
 
 	public Vector3 Next(){
-		Vector3 result = new Vector3(CurrentX, transform.position.y, 2.67f);
+		Vector3 result = new Vector3(CurrentX, transform.position.y, Ponies.PonyConstants.PlayLayerZ);
 		CurrentX += 3.5f * (SpawnToRight ? 1 : -1);
 		return result;
 	}

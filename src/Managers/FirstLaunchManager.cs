@@ -18,8 +18,7 @@ namespace Managers
             // The flag is stored in saved data, so the starting rubies are given only once per
             // save, not on every launch.
             var data = DataSaveManager.Instance.GetData<StableData>();
-            var firstLaunchOccured = data.FirstLaunchOccured;
-            if (!firstLaunchOccured)
+            if (!data.FirstLaunchOccured)
             {
                 MasterOfCoin.Instance.RubyValue.AddValue(StartRubyValue);
                 // Set only after the rubies have been added, so the bonus cannot be marked as

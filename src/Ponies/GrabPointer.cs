@@ -69,17 +69,17 @@ namespace Ponies
             Vector3 endPlace = DraggableObject.transform.position + DraggableObject.transform.up * DraggableObject.DraggingOffsetY / 2;
             Vector3 middlePlace = Vector3.Lerp(transform.position, endPlace, 0.5f);
             Line.gameObject.transform.position = middlePlace;
-            Vector3 commonWay = endPlace - transform.position;
-            float commonMagn = commonWay.magnitude;
-            float kLine_scalex = Line.sprite.bounds.max.x - Line.sprite.bounds.min.x;
+            Vector3 pointerToEnd = endPlace - transform.position;
+            float distance = pointerToEnd.magnitude;
+            float lineWidth = Line.sprite.bounds.max.x - Line.sprite.bounds.min.x;
             Vector3 localScale = Line.transform.localScale;
             // The line is stretched to the pointer-to-object distance, divided by the sprite's
             // width and the pointer's own x scale: width 0.5, distance 2, pointer scale 1 gives
             // 2 / 0.5 / 1 = 4.
-            localScale.x = commonMagn / kLine_scalex / transform.localScale.x;
+            localScale.x = distance / lineWidth / transform.localScale.x;
             Line.transform.localScale = localScale;
             Vector3 angles = Line.gameObject.transform.eulerAngles;
-            angles.z = Vector3Utils.AngleX(commonWay);
+            angles.z = Vector3Utils.AngleX(pointerToEnd);
             Line.gameObject.transform.eulerAngles = angles;
         }
 

@@ -116,7 +116,7 @@ namespace Ponies
                 y = UnityEngine.Random.Range(-3.5f, 5f);
 
             // Z is fixed at 2.67 and only X and Y come from the saved data.
-            body.transform.position = new Vector3(x, y, 2.67f);
+            body.transform.position = new Vector3(x, y, PonyConstants.PlayLayerZ);
         }
 
         /// <summary>
@@ -285,33 +285,35 @@ namespace Ponies
         /// </summary>
         private void InstantiateBasicTimers()
         {
-            eventTimersBundle.InstantiateTimer("HealthReduce", true, 14.400001f,
+            eventTimersBundle.InstantiateTimer(PonyConstants.HealthReduceTimerName, true, PonyConstants.HealthReducePeriod,
                 false, () => { AddProperty(ponyData.Health, -1); });
 
-            eventTimersBundle.InstantiateTimer("AgeUpdate", true, ponyData.TimeRemainingToGrow, true, GrowUp);
+            eventTimersBundle.InstantiateTimer(PonyConstants.AgeUpdateTimerName, true, ponyData.TimeRemainingToGrow, true, GrowUp);
 
-            eventTimersBundle.InstantiateTimer("RestReduce", true, 252.00002f, true,
+            eventTimersBundle.InstantiateTimer(PonyConstants.RestReduceTimerName, true, PonyConstants.RestReducePeriod, true,
                 () => { AddProperty(ponyData.Rest, -1); });
 
-            eventTimersBundle.InstantiateTimer("ToiletReduce", true, 216.00002f, true,
+            eventTimersBundle.InstantiateTimer(PonyConstants.ToiletReduceTimerName, true, PonyConstants.ToiletReducePeriod, true,
                 () => { AddProperty(ponyData.Toilet, -1); });
 
-            eventTimersBundle.InstantiateTimer("SatietyReduce", true, 216.00002f, true,
+            eventTimersBundle.InstantiateTimer(PonyConstants.SatietyReduceTimerName, true, PonyConstants.SatietyReducePeriod, true,
                 () => { AddProperty(ponyData.Satiety, -1); });
 
-            eventTimersBundle.InstantiateTimer("HygieneReduce", true, 334.80002f, true,
+            eventTimersBundle.InstantiateTimer(PonyConstants.HygieneReduceTimerName, true, PonyConstants.HygieneReducePeriod, true,
                 () => { AddProperty(ponyData.Hygiene, -1); });
 
-            eventTimersBundle.InstantiateTimer("FunReduce", true, 180f, true,
+            eventTimersBundle.InstantiateTimer(PonyConstants.FunReduceTimerName, true, PonyConstants.FunReducePeriod, true,
                 () => { AddProperty(ponyData.Fun, -1); });
 
-            eventTimersBundle.InstantiateTimer("RestIncrease", true, 7f, false,
+            eventTimersBundle.InstantiateTimer(PonyConstants.RestIncreaseTimerName, true, PonyConstants.RestIncreasePeriod, false,
                 () => { AddProperty(ponyData.Rest, 1); });
 
             // Three minutes. While it runs, further low-toilet events do not poop again.
-            eventTimersBundle.InstantiateTimer("PoopOnFloorDelay", false, 3 * 60, false, null);
+            eventTimersBundle.InstantiateTimer(PonyConstants.PoopOnFloorDelayTimerName, false, PonyConstants.PoopOnFloorDelay,
+                false, null);
 
-            eventTimersBundle.InstantiateTimer("NotificationsOfNeeds", true, 10f, true, () =>
+            eventTimersBundle.InstantiateTimer(PonyConstants.NotificationsOfNeedsTimerName, true,
+                PonyConstants.NotificationsOfNeedsPeriodMin, true, () =>
             {
                 if (body.gameObject.activeInHierarchy)
                 {
@@ -320,7 +322,8 @@ namespace Ponies
                     // After each firing the next interval is re-rolled between 10 and 40 seconds,
                     // so phrases do not come at a fixed rhythm. The reroll is skipped while the
                     // body is hidden.
-                    eventTimersBundle["NotificationsOfNeeds"].TimeLimit = UnityEngine.Random.Range(10f, 40f);
+                    eventTimersBundle[PonyConstants.NotificationsOfNeedsTimerName].TimeLimit =
+                        UnityEngine.Random.Range(PonyConstants.NotificationsOfNeedsPeriodMin, PonyConstants.NotificationsOfNeedsPeriodMax);
                 }
             });
         }
@@ -331,24 +334,24 @@ namespace Ponies
         /// </summary>
         private void ResumePropertiesAfterCreation()
         {
-            eventTimersBundle.ResumeTimer("AgeUpdate", true);
-            eventTimersBundle.ResumeTimer("RestReduce", true);
-            eventTimersBundle.ResumeTimer("ToiletReduce", true);
-            eventTimersBundle.ResumeTimer("SatietyReduce", true);
-            eventTimersBundle.ResumeTimer("HygieneReduce", true);
-            eventTimersBundle.ResumeTimer("FunReduce", true);
-            eventTimersBundle.ResumeTimer("NotificationsOfNeeds", true);
+            eventTimersBundle.ResumeTimer(PonyConstants.AgeUpdateTimerName, true);
+            eventTimersBundle.ResumeTimer(PonyConstants.RestReduceTimerName, true);
+            eventTimersBundle.ResumeTimer(PonyConstants.ToiletReduceTimerName, true);
+            eventTimersBundle.ResumeTimer(PonyConstants.SatietyReduceTimerName, true);
+            eventTimersBundle.ResumeTimer(PonyConstants.HygieneReduceTimerName, true);
+            eventTimersBundle.ResumeTimer(PonyConstants.FunReduceTimerName, true);
+            eventTimersBundle.ResumeTimer(PonyConstants.NotificationsOfNeedsTimerName, true);
         }
 
         private void PausePropertiesOnCreation()
         {
-            eventTimersBundle.PauseTimer("AgeUpdate");
-            eventTimersBundle.PauseTimer("RestReduce");
-            eventTimersBundle.PauseTimer("ToiletReduce");
-            eventTimersBundle.PauseTimer("SatietyReduce");
-            eventTimersBundle.PauseTimer("HygieneReduce");
-            eventTimersBundle.PauseTimer("FunReduce");
-            eventTimersBundle.PauseTimer("NotificationsOfNeeds");
+            eventTimersBundle.PauseTimer(PonyConstants.AgeUpdateTimerName);
+            eventTimersBundle.PauseTimer(PonyConstants.RestReduceTimerName);
+            eventTimersBundle.PauseTimer(PonyConstants.ToiletReduceTimerName);
+            eventTimersBundle.PauseTimer(PonyConstants.SatietyReduceTimerName);
+            eventTimersBundle.PauseTimer(PonyConstants.HygieneReduceTimerName);
+            eventTimersBundle.PauseTimer(PonyConstants.FunReduceTimerName);
+            eventTimersBundle.PauseTimer(PonyConstants.NotificationsOfNeedsTimerName);
         }
 
         /// <summary>
@@ -358,7 +361,7 @@ namespace Ponies
         private void UpdateDataParams()
         {
             if (ponyData.state != State.Death)
-                ponyData.TimeRemainingToGrow = eventTimersBundle["AgeUpdate"].RemainingTime;
+                ponyData.TimeRemainingToGrow = eventTimersBundle[PonyConstants.AgeUpdateTimerName].RemainingTime;
 
             ponyData.Position.X = body.transform.position.x;
             ponyData.Position.Y = body.transform.position.y;
@@ -374,8 +377,7 @@ namespace Ponies
                 UpdatePortraitLocationIcon = false;
             }
 
-            var deltaTime = Time.deltaTime;
-            eventTimersBundle.UpdateTimers(deltaTime);
+            eventTimersBundle.UpdateTimers(Time.deltaTime);
 
             UpdateDataParams();
         }
@@ -404,10 +406,10 @@ namespace Ponies
                 // age.
                 ponyData.age = (Age) ((int) ponyData.age + 1);
 
-                var obj = InstantiateBodyOnAge();
+                var grownBody = InstantiateBodyOnAge();
                 
-                obj.transform.position = beforeGrow.position;
-                obj.transform.rotation = beforeGrow.rotation;
+                grownBody.transform.position = beforeGrow.position;
+                grownBody.transform.rotation = beforeGrow.rotation;
                 
                 // DestroyImmediate rather than Destroy, so the old body is gone before
                 // OnSetBodyUpdate searches the children for Eyes, Mouth and Body. Otherwise
@@ -417,12 +419,12 @@ namespace Ponies
 
                 // Every stage after the first takes a fixed 1500 seconds. The first interval comes
                 // from saved data.
-                eventTimersBundle["AgeUpdate"].TimeLimit = 1500f;
+                eventTimersBundle[PonyConstants.AgeUpdateTimerName].TimeLimit = PonyConstants.GrowingUpPeriod;
             }
             else
             {
                 // At Adult the timer is paused, so the callback stops firing.
-                eventTimersBundle.PauseTimer("AgeUpdate");
+                eventTimersBundle.PauseTimer(PonyConstants.AgeUpdateTimerName);
             }
         }
 
@@ -582,7 +584,7 @@ namespace Ponies
             // it.
             if (toiletProperty.CurrentValue < 5 && toiletProperty.DeltaValue < 0)
             {
-                var poopDelay = eventTimersBundle["PoopOnFloorDelay"];
+                var poopDelay = eventTimersBundle[PonyConstants.PoopOnFloorDelayTimerName];
                 if (!poopDelay.TimerOn)
                 {
                     PoopOnFloor();
@@ -600,7 +602,7 @@ namespace Ponies
 
                 if (satietyProperty.CurrentValue == 0)
                 {
-                    eventTimersBundle.ResumeTimer("HealthReduce", true);
+                    eventTimersBundle.ResumeTimer(PonyConstants.HealthReduceTimerName, true);
                 }
 
                 // One health roll per point of satiety gained. A zero or negative delta skips the
@@ -617,13 +619,13 @@ namespace Ponies
         {
             if (ponyData.state != State.Death)
             {
-                eventTimersBundle.ResumeTimer("HealthReduce", true);
+                eventTimersBundle.ResumeTimer(PonyConstants.HealthReduceTimerName, true);
             }
         }
 
         public void OnSatietyRessurectEvent()
         {
-            eventTimersBundle.PauseTimer("HealthReduce");
+            eventTimersBundle.PauseTimer(PonyConstants.HealthReduceTimerName);
         }
 
         public void OnHygieneChangedEvent(Property hygieneProperty)
@@ -780,16 +782,14 @@ namespace Ponies
 
             // During sleep, rest rises every 7 seconds, while the rest and fun decay timers are
             // paused.
-            eventTimersBundle.ResumeTimer("RestIncrease", true);
-            eventTimersBundle.PauseTimer("RestReduce");
-            eventTimersBundle.PauseTimer("FunReduce");
+            eventTimersBundle.ResumeTimer(PonyConstants.RestIncreaseTimerName, true);
+            eventTimersBundle.PauseTimer(PonyConstants.RestReduceTimerName);
+            eventTimersBundle.PauseTimer(PonyConstants.FunReduceTimerName);
         }
 
         public void ApplyOutsideScale()
         {
-            Vector3 targetScale = body.transform.localScale;
-            targetScale = targetScale * PonyConstants.OutsideFurniturePonyScale;
-            Scale = targetScale;
+            Scale = body.transform.localScale * PonyConstants.OutsideFurniturePonyScale;
         }
 
         /// <summary>
@@ -798,9 +798,7 @@ namespace Ponies
         /// </summary>
         public void CancelOutsideScale()
         {
-            Vector3 targetScale = body.transform.localScale;
-            targetScale = (targetScale * (1 / PonyConstants.OutsideFurniturePonyScale));
-            Scale = targetScale;
+            Scale = body.transform.localScale * (1 / PonyConstants.OutsideFurniturePonyScale);
         }
 
         private void StopSleep()
@@ -810,9 +808,9 @@ namespace Ponies
             eyes.SetStateByRest(ponyData.Rest);
             moodManager.UpdateCondition();
 
-            eventTimersBundle.PauseTimer("RestIncrease");
-            eventTimersBundle.ResumeTimer("RestReduce", true);
-            eventTimersBundle.ResumeTimer("FunReduce", true);
+            eventTimersBundle.PauseTimer(PonyConstants.RestIncreaseTimerName);
+            eventTimersBundle.ResumeTimer(PonyConstants.RestReduceTimerName, true);
+            eventTimersBundle.ResumeTimer(PonyConstants.FunReduceTimerName, true);
         }
 
         public void PoopOnFloor()
@@ -882,8 +880,8 @@ namespace Ponies
                 SetProperty(ponyData.Hygiene, 5);
 
             eventTimersBundle.ResumeAll();
-            eventTimersBundle.PauseTimer("HealthReduce");
-            eventTimersBundle.PauseTimer("RestIncrease");
+            eventTimersBundle.PauseTimer(PonyConstants.HealthReduceTimerName);
+            eventTimersBundle.PauseTimer(PonyConstants.RestIncreaseTimerName);
             moodManager.UpdateCondition();
         }
 

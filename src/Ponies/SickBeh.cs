@@ -13,7 +13,7 @@ namespace Ponies
 
         private Pony pony;
 
-        private GameObject term;
+        private GameObject thermometer;
 
 
 
@@ -48,7 +48,7 @@ namespace Ponies
                 if (pony.ponyData.state != State.Death)
                 {
                     // The null check keeps a single thermometer per pony.
-                    if (pony.ponyData.IsSick && term == null)
+                    if (pony.ponyData.IsSick && thermometer == null)
                     {
                         AddToPony();
                     }
@@ -64,29 +64,29 @@ namespace Ponies
 
         void AddToPony()
         {
-            if (term == null)
+            if (thermometer == null)
             {
-                term = Instantiate(term_prefab);            
+                thermometer = Instantiate(term_prefab);            
             }
 
             // Parenting makes it follow the head. It sits 1.6 units along the head's up axis with
             // no local rotation.
-            term.transform.SetParent(pony.body.Head.transform);
-            Vector3 termPos = pony.body.Head.transform.position;
-            termPos += pony.body.Head.transform.up * 1.6f;
-            term.transform.position = termPos;
-            term.transform.localRotation = Quaternion.Euler(Vector3.zero);
+            thermometer.transform.SetParent(pony.body.Head.transform);
+            Vector3 thermometerPos = pony.body.Head.transform.position;
+            thermometerPos += pony.body.Head.transform.up * 1.6f;
+            thermometer.transform.position = thermometerPos;
+            thermometer.transform.localRotation = Quaternion.Euler(Vector3.zero);
         }
 
 
         void DropFromPony()
         {
-            if (term != null)
+            if (thermometer != null)
             {
                 // The thermometer is destroyed and forgotten, and a later sickness creates a new
                 // one.
-                Destroy(term);
-                term = null;
+                Destroy(thermometer);
+                thermometer = null;
             }
         }
     }

@@ -27,9 +27,9 @@ namespace Ponies.Appearance
 
         public bool handsMovingTimersAreLocked;
 
-        float baseHandSpeed = 300f;
-        float startMovingPeriod = 2f;
-        float baseHeadSpeed = 55;
+        float baseHandSpeed = PonyConstants.BaseHandSpeed;
+        float startMovingPeriod = PonyConstants.HandMovingBasePeriod;
+        float baseHeadSpeed = PonyConstants.BaseHeadSpeed;
 
         bool crying;
 
@@ -100,7 +100,7 @@ namespace Ponies.Appearance
             // Captured by the closure but never toggled, so the "up" branch of the interval choice
             // is always taken.
             bool rightHandUp = true;
-            eventTimersBundle.InstantiateTimer("RightHandMoving",
+            eventTimersBundle.InstantiateTimer(PonyConstants.RightHandMovingTimerName,
                                                true,
                                                Random.Range(startMovingPeriod, startMovingPeriod + 2),
                                                true,
@@ -120,7 +120,7 @@ namespace Ponies.Appearance
                                                        // With startMovingPeriod 2 this gives 0..3.5 s; with
                                                        // 5 while sleeping it gives 3..6.5 s, so sleep slows
                                                        // the hands.
-                                                       eventTimersBundle["RightHandMoving"].TimeLimit =
+                                                       eventTimersBundle[PonyConstants.RightHandMovingTimerName].TimeLimit =
                                                            Random.Range(
                                                                rightHandUp ? startMovingPeriod - 2 : 0.25f,
                                                                rightHandUp
@@ -131,7 +131,7 @@ namespace Ponies.Appearance
                                                    {
                                                        // While crying the interval drops to 0.2..0.4 s,
                                                        // which makes the hands flail quickly.
-                                                       eventTimersBundle["RightHandMoving"].TimeLimit =
+                                                       eventTimersBundle[PonyConstants.RightHandMovingTimerName].TimeLimit =
                                                            Random.Range(
                                                                rightHandUp ? avgCryTime : minCryTime,
                                                                rightHandUp ? maxCryTime : avgCryTime);
@@ -139,7 +139,7 @@ namespace Ponies.Appearance
                                                });
 
             bool leftHandUp = true;
-            eventTimersBundle.InstantiateTimer("LeftHandMoving",
+            eventTimersBundle.InstantiateTimer(PonyConstants.LeftHandMovingTimerName,
                                                true,
                                                Random.Range(startMovingPeriod, startMovingPeriod + 2),
                                                true,
@@ -153,7 +153,7 @@ namespace Ponies.Appearance
                                                    handsMovingTimersAreLocked = false;
                                                    if (!crying)
                                                    {
-                                                       eventTimersBundle["LeftHandMoving"].TimeLimit =
+                                                       eventTimersBundle[PonyConstants.LeftHandMovingTimerName].TimeLimit =
                                                            Random.Range(
                                                                leftHandUp ? startMovingPeriod - 2 : 0.25f,
                                                                leftHandUp
@@ -162,7 +162,7 @@ namespace Ponies.Appearance
                                                    }
                                                    else
                                                    {
-                                                       eventTimersBundle["LeftHandMoving"].TimeLimit =
+                                                       eventTimersBundle[PonyConstants.LeftHandMovingTimerName].TimeLimit =
                                                            Random.Range(
                                                                leftHandUp ? avgCryTime : minCryTime,
                                                                leftHandUp ? maxCryTime : avgCryTime);
@@ -170,7 +170,7 @@ namespace Ponies.Appearance
                                                });
 
             bool headRight = true;
-            eventTimersBundle.InstantiateTimer("HeadMoving",
+            eventTimersBundle.InstantiateTimer(PonyConstants.HeadMovingTimerName,
                                                true,
                                                Random.Range(1, 5.5f),
                                                true,
@@ -199,7 +199,7 @@ namespace Ponies.Appearance
                                                    // otherwise a 1..4 s pause.
                                                    bool shortTime = Random.value < 0.4f;
 
-                                                   eventTimersBundle["HeadMoving"].TimeLimit =
+                                                   eventTimersBundle[PonyConstants.HeadMovingTimerName].TimeLimit =
                                                        Random.Range(
                                                            shortTime ? 0.2f : 1,
                                                            shortTime ? 0.45f : 4);
@@ -267,9 +267,9 @@ namespace Ponies.Appearance
 
             // Resetting startMovingPeriod here also cancels a sleep slowdown, so stopping a cry
             // while asleep wakes the hand timing.
-            startMovingPeriod = 2;
-            baseHandSpeed = 300;
-            baseHeadSpeed = 55;
+            startMovingPeriod = PonyConstants.HandMovingBasePeriod;
+            baseHandSpeed = PonyConstants.BaseHandSpeed;
+            baseHeadSpeed = PonyConstants.BaseHeadSpeed;
         }
 
         public void StartSleep()
@@ -279,16 +279,16 @@ namespace Ponies.Appearance
             // The head motor is switched off so the head goes limp. Pausing its timer stops it
             // from re-enabling the motor through ChangeSpeed's limits.
             Head.useMotor = false;
-            eventTimersBundle.PauseTimer("HeadMoving");
+            eventTimersBundle.PauseTimer(PonyConstants.HeadMovingTimerName);
         }
 
         public void StopSleep()
         {
-            startMovingPeriod = 2;
+            startMovingPeriod = PonyConstants.HandMovingBasePeriod;
             SleepFX.Stop();
             Head.useMotor = true;
             // The true flag is passed through to the timer library. Its meaning is defined there.
-            eventTimersBundle.ResumeTimer("HeadMoving", true);
+            eventTimersBundle.ResumeTimer(PonyConstants.HeadMovingTimerName, true);
         }
 
         void Update()
@@ -343,7 +343,7 @@ namespace Ponies.Appearance
                 GameObject shit = Instantiate(ShitPrefab,
                                               new Vector3(transform.position.x,
                                                           transform.position.y,
-                                                          2.67f),
+                                                          PonyConstants.PlayLayerZ),
                                               Quaternion.identity);
                 PlayItemsManager.Instance.AddPlayItem(shit.GetComponent<PlayItem>());
             }
@@ -511,8 +511,7 @@ namespace Ponies.Appearance
         public void SetOnPlace(Transform newTransform)
         {
             ClampBody();
-            Vector3 pos = newTransform.position;
-            transform.position = pos;
+            transform.position = newTransform.position;
             Quaternion quat = newTransform.rotation;
             // Under a negative x scale the rotation is inverted by negating the vector part, which
             // keeps the pose matching the spot when the pony is mirrored.
@@ -535,7 +534,7 @@ namespace Ponies.Appearance
             UnclampBody();
             transform.position = new Vector3(transform.position.x,
                                              transform.position.y,
-                                             2.67f);
+                                             PonyConstants.PlayLayerZ);
             Shadow.SetActive(true);
             GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = 600;
             SetLayer("Pony");
@@ -554,16 +553,16 @@ namespace Ponies.Appearance
                 CanFly = false;
                 LeftHand.useMotor = false;
                 RightHand.useMotor = false;
-                eventTimersBundle.PauseTimer("RightHandMoving");
-                eventTimersBundle.PauseTimer("LeftHandMoving");
+                eventTimersBundle.PauseTimer(PonyConstants.RightHandMovingTimerName);
+                eventTimersBundle.PauseTimer(PonyConstants.LeftHandMovingTimerName);
             }
             else
             {
                 CanFly = true;
                 LeftHand.useMotor = true;
                 RightHand.useMotor = true;
-                eventTimersBundle.ResumeTimer("RightHandMoving", true);
-                eventTimersBundle.ResumeTimer("LeftHandMoving", true);
+                eventTimersBundle.ResumeTimer(PonyConstants.RightHandMovingTimerName, true);
+                eventTimersBundle.ResumeTimer(PonyConstants.LeftHandMovingTimerName, true);
             }
         }
 

@@ -51,7 +51,7 @@ namespace Ponies.Appearance
         void InstantiateTimers()
         {
             bool isMoving = false;
-            wingsTimerBundle.InstantiateTimer("WingsMoving",
+            wingsTimerBundle.InstantiateTimer(PonyConstants.WingsMovingTimerName,
                                               true,
                                               Random.Range(5f, 15f),
                                               true,
@@ -67,13 +67,13 @@ namespace Ponies.Appearance
                                                   isMoving = !isMoving;
                                                   Moving(isMoving);
 
-                                                  wingsTimerBundle["WingsMoving"].TimeLimit = Random.Range(
+                                                  wingsTimerBundle[PonyConstants.WingsMovingTimerName].TimeLimit = Random.Range(
                                                       isMoving ? 2f : 5f,
                                                       isMoving ? 5f : 15f);
                                               }
                 );
 
-            wingsTimerBundle.InstantiateTimer("Flying",
+            wingsTimerBundle.InstantiateTimer(PonyConstants.FlyingTimerName,
                                               true,
                                               Random.Range(35f, 50f),
                                               true,
@@ -91,7 +91,7 @@ namespace Ponies.Appearance
 
                                                   // IsFlying has just been toggled, so this picks a
                                                   // 5..15 s flight or a 35..50 s rest on the ground.
-                                                  wingsTimerBundle["Flying"].TimeLimit = Random.Range(
+                                                  wingsTimerBundle[PonyConstants.FlyingTimerName].TimeLimit = Random.Range(
                                                       IsFlying ? 5f : 35f,
                                                       IsFlying ? 15f : 50f);
                                               }
