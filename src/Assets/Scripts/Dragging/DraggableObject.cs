@@ -127,19 +127,19 @@ namespace Assets.Scripts.Dragging
             float area = MovingAreaPercent / 2;
             float pointerX = mainCamera.ScreenToViewportPoint(Input.mousePosition).x;
             // -1 at the left side of the screen, 1 at the right side, 0 outside the moving area.
-            float depth = 0;
+            float panStrength = 0;
             if (pointerX < area)
             {
-                depth = (pointerX - area) / area;
+                panStrength = (pointerX - area) / area;
             }
             else if (pointerX > 1 - area)
             {
-                depth = (pointerX - (1 - area)) / area;
+                panStrength = (pointerX - (1 - area)) / area;
             }
 
-            if (depth != 0)
+            if (panStrength != 0)
             {
-                panningCamera.MoveBy(new Vector3(depth * CameraMovingSpeed * Time.deltaTime, 0, 0));
+                panningCamera.MoveBy(new Vector3(panStrength * CameraMovingSpeed * Time.deltaTime, 0, 0));
             }
         }
     }

@@ -52,11 +52,10 @@ namespace Assets.Scripts.Effects
                 var emission = effect.emission;
                 // Example: MinRate 2, MaxRate 10, Lerp 0.5 gives 6 per second; Mathf.Lerp clamps
                 // Lerp to 0..1.
-                var rate = new ParticleSystem.MinMaxCurve
+                emission.rateOverTime = new ParticleSystem.MinMaxCurve
                 {
                     constantMax = Mathf.Lerp(MinRate, MaxRate, Lerp)
                 };
-                emission.rateOverTime = rate;
 
                 effect.Play();
             }

@@ -25,16 +25,16 @@ namespace Assets.Scripts.Items
 
         void FixedUpdate()
         {
-            var diff = this.rigidBody.velocity.magnitude;
+            var speed = this.rigidBody.velocity.magnitude;
             // A jump of more than 25 units in speed magnitude between two physics steps counts as
             // an impact.
-            if (Mathf.Abs(this.previousVelocity - diff) > 25)
+            if (Mathf.Abs(this.previousVelocity - speed) > 25)
             {
                 this.Activate();
             }
 
             // Stored every step, so each impact is compared only with the step just before it.
-            this.previousVelocity = diff;
+            this.previousVelocity = speed;
 
             this.nextPlayTimer.Update(Time.deltaTime);
         }

@@ -11,25 +11,25 @@ namespace Assets.Scripts.Items
     /// </summary>
     public class FireplaceArea : MonoBehaviour
     {
-        private UnityEventTimer damageTimer = new UnityEventTimer();
+        private UnityEventTimer boostTimer = new UnityEventTimer();
 
         private List<Pony> ponies = new List<Pony>();
 
-        private float BeginWashTime = 5f;
-        private float EndWashTime = 8f;
+        private float MinBoostInterval = 5f;
+        private float MaxBoostInterval = 8f;
 
         public void Start()
         {
-            damageTimer.EndedEvent.AddListener(OnDamageTimerEnded);
-            damageTimer.Looped = true;
+            boostTimer.EndedEvent.AddListener(OnBoostTimerEnded);
+            boostTimer.Looped = true;
         }
 
         private float NewTimeLimit()
         {
-            return Random.Range(BeginWashTime, EndWashTime);
+            return Random.Range(MinBoostInterval, MaxBoostInterval);
         }
 
-        private void OnDamageTimerEnded()
+        private void OnBoostTimerEnded()
         {
             foreach (Pony p in ponies)
             {
@@ -37,12 +37,12 @@ namespace Assets.Scripts.Items
                 // Health 20%, which is 35%, 21% and 14% overall.
                 if (Random.value >= 0.3f)
                 {
-                    float buf = Random.value;
-                    if (buf >= 0.5f)
+                    float roll = Random.value;
+                    if (roll >= 0.5f)
                     {
                         p.AddProperty(p.ponyData.Fun, 1);
                     }
-                    else if (buf >= 0.2f)
+                    else if (roll >= 0.2f)
                     {
                         p.AddProperty(p.ponyData.Rest, 1);
                     }
@@ -51,7 +51,7 @@ namespace Assets.Scripts.Items
                         p.AddProperty(p.ponyData.Health, 1);
                     }
                 }
-                damageTimer.TimeLimit = NewTimeLimit();
+                boostTimer.TimeLimit = NewTimeLimit();
             }
         }
 
@@ -62,8 +62,8 @@ namespace Assets.Scripts.Items
                 // The timer starts when the first pony enters.
                 if (ponies.Count == 0)
                 {
-                    damageTimer.Looped = true;
-                    damageTimer.Start();
+                    boostTimer.Looped = true;
+                    boostTimer.Start();
                 }
                 // The Pony component sits on the parent of the tagged collider.
                 ponies.Add(other.gameObject.transform.parent.GetComponent<Pony>());
@@ -74,7 +74,7 @@ namespace Assets.Scripts.Items
         {
             if (ponies.Count != 0)
             {
-                damageTimer.Update(Time.deltaTime);
+                boostTimer.Update(Time.deltaTime);
             }
         }
 
@@ -82,12 +82,12 @@ namespace Assets.Scripts.Items
         {
             ponies.Clear();
             // Ends the timer without firing its event, so clearing never grants a boost.
-            damageTimer.EndNoEvent();
-            damageTimer.Looped = false;
+            boostTimer.EndNoEvent();
+            boostTimer.Looped = false;
         }
 
         /// <summary>
-        /// if pony remove it from washlist
+        /// if pony remove it from ponies
         /// </summary>
         /// <param name="other"></param>
         private void OnTriggerExit2D(Collider2D other)

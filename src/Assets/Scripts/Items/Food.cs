@@ -98,7 +98,7 @@ namespace Assets.Scripts.Items
         {
             if (pony != null)
             {
-                // Bites only while the pony is in the Normal state; otherwise the tick does
+                // Bites only while the pony is in the Idle state; otherwise the tick does
                 // nothing.
                 if (pony.ponyData.state == State.Idle)
                 {

@@ -55,7 +55,7 @@ namespace Assets.Scripts.Items
 
         public void StartSuck()
         {
-            // Only a Normal pony that is not already sucking something can start.
+            // Only an Idle pony that is not already sucking something can start.
             if (this.pony != null && this.pony.ponyData.state == State.Idle && !this.sucking)
             {
                 if (this.pony.Sucking)
@@ -88,7 +88,7 @@ namespace Assets.Scripts.Items
                 this.transform.localScale = new Vector3(1, 1, 1);
                 this.pony.StopSuck(this.transform);
                 // Puts the z back to the depth used for loose items.
-                this.transform.position = new Vector3(transform.position.x, transform.position.y, 2.67f);
+                this.transform.position = new Vector3(transform.position.x, transform.position.y, PonyConstants.PlayLayerZ);
 
                 this.nextSuckTimer.Looped = false;
                 this.nextSuckTimer.EndNoEvent();

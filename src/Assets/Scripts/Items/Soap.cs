@@ -47,20 +47,19 @@ namespace Assets.Scripts.Items
             {
                 // Scale = size/BubbleSize*0.5 + 0.55, so a full bar gets 1.05 and a size-1 bar
                 // gets 0.675 of the starting scale.
-                var scale = this.beginScale * (SoapSize / (float)BubbleContainer.BubbleSize * 0.5f + 0.55f);
-                this.transform.localScale = scale;
+                this.transform.localScale = this.beginScale * (SoapSize / (float)BubbleContainer.BubbleSize * 0.5f + 0.55f);
             }
         }
 
         void FixedUpdate()
         {
-            var diff = this.rigidBody.velocity.magnitude;
-            if (Mathf.Abs(this.previousVelocity - diff) > 20)
+            var speed = this.rigidBody.velocity.magnitude;
+            if (Mathf.Abs(this.previousVelocity - speed) > 20)
             {
                 this.Activate();
             }
 
-            this.previousVelocity = diff;
+            this.previousVelocity = speed;
 
             this.nextPlayTimer.Update(Time.deltaTime);
         }
@@ -81,8 +80,7 @@ namespace Assets.Scripts.Items
 
                         if (this.SoapSize > 0)
                         {
-                            var scale = this.beginScale * (this.SoapSize / (float)BubbleContainer.BubbleSize * 0.5f + 0.55f);
-                            this.transform.localScale = scale;
+                            this.transform.localScale = this.beginScale * (this.SoapSize / (float)BubbleContainer.BubbleSize * 0.5f + 0.55f);
                             ((FoodData)this.Data).Toughness = this.SoapSize;
                         }
                         else

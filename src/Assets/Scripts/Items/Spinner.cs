@@ -53,9 +53,8 @@ namespace Assets.Scripts.Items
             // slowdown depends on frame rate.
             this.rotationCurrSpeed *= this.rotationDrag;
 
-            var speed = this.rotationCurrSpeed;
             // The speed is used as degrees per frame about the screen's z axis.
-            this.rotatedPart.rotation *= Quaternion.AngleAxis(speed, Vector3.forward);
+            this.rotatedPart.rotation *= Quaternion.AngleAxis(this.rotationCurrSpeed, Vector3.forward);
         }
     }
 }

@@ -27,13 +27,13 @@ namespace Assets.Scripts.Items
 
         void FixedUpdate()
         {
-            var diff = this.rigidBody.velocity.magnitude;
-            if (Mathf.Abs(this.previousVelocity - diff) > 25)
+            var speed = this.rigidBody.velocity.magnitude;
+            if (Mathf.Abs(this.previousVelocity - speed) > 25)
             {
                 this.Activate();
             }
 
-            this.previousVelocity = diff;
+            this.previousVelocity = speed;
 
             this.nextPlayTimer.Update(Time.deltaTime);
         }

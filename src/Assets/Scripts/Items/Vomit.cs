@@ -49,10 +49,10 @@ namespace Assets.Scripts.Items
         /// </summary>
         public void OnBreakEnd()
         {
-            var po = Instantiate(this.PlayableVomit);
-            po.transform.position = this.transform.position;
-            po.transform.localRotation = this.transform.localRotation;
-            PlayItemsManager.Instance.AddPlayItem(po);
+            var playItem = Instantiate(this.PlayableVomit);
+            playItem.transform.position = this.transform.position;
+            playItem.transform.localRotation = this.transform.localRotation;
+            PlayItemsManager.Instance.AddPlayItem(playItem);
 
             Destroy(this.gameObject);
         }
