@@ -84,9 +84,7 @@ namespace Assets.Scripts.Cameras
         /// </summary>
         public void FindCurrentPositionIndex()
         {
-            float cameraPosition;
-            Vector3 position = transform.position;
-            cameraPosition = position.x;
+            float cameraPosition = transform.position.x;
 
             float[] positionOffsets = new float[Positions.Length];
             

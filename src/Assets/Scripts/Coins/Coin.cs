@@ -68,7 +68,7 @@ namespace Assets.Scripts.Coins
                 {
                     gameObject.SetActive(false);
                     // In desktop mode the credit is doubled, e.g. a Value of 5 pays 10.
-                    MasterOfCoin.Instance.CoinValue.AddValue(!DesktopManager.Instance.DesktopModeOn ? Value : (int)(Value * 2f));
+                    MasterOfCoin.Instance.CoinValue.AddValue(!DesktopManager.Instance.DesktopModeOn ? Value : (int)(Value * Ponies.PonyConstants.DesktopCoinsCoeff));
                 }
             }
         }
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Coins
                 else
                 {
                     gameObject.SetActive(false);
-                    MasterOfCoin.Instance.CoinValue.AddValue(!DesktopManager.Instance.DesktopModeOn ? Value : (int)(Value * 2f));
+                    MasterOfCoin.Instance.CoinValue.AddValue(!DesktopManager.Instance.DesktopModeOn ? Value : (int)(Value * Ponies.PonyConstants.DesktopCoinsCoeff));
                 }
             }
         }

@@ -19,7 +19,7 @@ namespace Assets.Scripts.Managers
         public Lerper ValueChangedLerper;
         public Text ValueChangedLabel;
 
-        private int updates;
+        private int pendingPopups;
 
         public InventoryData InventoryData { get; private set; }
 
@@ -60,15 +60,15 @@ namespace Assets.Scripts.Managers
         {
             // Pending +1 popups are counted so that several quick adds each play one after
             // another.
-            updates++;
+            pendingPopups++;
         }
 
         public void Update()
         {
             // Plays the next popup only once the label is hidden again, one at a time.
-            if (updates > 0 && ValueChangedLabel != null && !ValueChangedLabel.gameObject.activeSelf)
+            if (pendingPopups > 0 && ValueChangedLabel != null && !ValueChangedLabel.gameObject.activeSelf)
             {
-                updates--;
+                pendingPopups--;
                 ValueChangedLerper.Increase();
             }
         }
@@ -165,18 +165,17 @@ namespace Assets.Scripts.Managers
         public int AddObject(string name, InventoryData.InventoryObjectTypes type)
         {
 
-            var objectName = name;
             var objectDictionary = InventoryData.ObjectsDict;
             // A new entry starts at 1; an existing entry is incremented and the type it already
             // has is kept.
             int count = 1;
-            if (objectDictionary.ContainsKey(objectName))
+            if (objectDictionary.ContainsKey(name))
             {
-                var inventoryObject = objectDictionary[objectName];
+                var inventoryObject = objectDictionary[name];
                 inventoryObject.Count++;
                 count = inventoryObject.Count;
                 
-                Debug.Log(objectName);
+                Debug.Log(name);
             }
             else
             {
@@ -185,7 +184,7 @@ namespace Assets.Scripts.Managers
                     Count = 1,
                     Type = type
                 };
-                objectDictionary.Add(objectName, inventoryObject);
+                objectDictionary.Add(name, inventoryObject);
             }
 
             // The +1 popup is only queued when a lerper is assigned.

@@ -53,8 +53,8 @@ namespace Assets.Scripts.Rooms {
             string meshName = (LeftWindowOpenNumbers > 0 ? "1" : "0")
                               + (CenterWindowOpenNumbers > 0 ? "1" : "0")
                               + (RightWindowOpenNumbers > 0 ? "1" : "0");
-            Transform parent = transform.Find("Meshes").Find(meshName);
-            SpriteMeshRenderer newSpriteMeshRenderer = parent.GetComponent<SpriteMeshRenderer>();
+            Transform meshTransform = transform.Find("Meshes").Find(meshName);
+            SpriteMeshRenderer newSpriteMeshRenderer = meshTransform.GetComponent<SpriteMeshRenderer>();
             // On a switch the old mesh's sprite and colour move to the new one before the old is
             // hidden, so the wall keeps its look.
             if(spriteMeshRenderer != newSpriteMeshRenderer) {

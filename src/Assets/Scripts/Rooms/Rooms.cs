@@ -60,9 +60,9 @@ namespace Assets.Scripts.Rooms {
             // Saved data exists; rooms beyond the starting ones are rebuilt first, then every room
             // is restored from its saved entry.
             if(roomsData.LeftRoomDataList.Count > 0 || roomsData.RightRoomDataList.Count > 0) {
-                // i is the number of saved rooms past the starting ones, e.g. 5 saved with 2
-                // starting builds 3.
-                for(int i = roomsData.LeftRoomDataList.Count - StartLeftRooms.Count, j = 0; j < i; j++) {
+                // extraRoomCount is the number of saved rooms past the starting ones, e.g. 5 saved
+                // with 2 starting builds 3.
+                for(int extraRoomCount = roomsData.LeftRoomDataList.Count - StartLeftRooms.Count, j = 0; j < extraRoomCount; j++) {
                     Room room = InstantiateRoomLeft();
                     room.Set(roomsData.LeftRoomDataList[StartLeftRooms.Count + j]);
                     // Refresh the previous outermost wall, whose LeftWall was just moved to the
@@ -79,7 +79,7 @@ namespace Assets.Scripts.Rooms {
                 StartCentralRoom.Set(roomsData.CentralRoomData);
                 StartCentralRoom.BackWall.RechangeColor();
 
-                for(int i = roomsData.RightRoomDataList.Count - StartRightRooms.Count, j = 0; j < i; j++) {
+                for(int extraRoomCount = roomsData.RightRoomDataList.Count - StartRightRooms.Count, j = 0; j < extraRoomCount; j++) {
                     Room room = InstantiateRoomRight();
                     room.Set(roomsData.RightRoomDataList[StartRightRooms.Count + j]);
                     CurrentBackWallRight.RechangeColor();
@@ -196,24 +196,24 @@ namespace Assets.Scripts.Rooms {
         /// wall at -105.
         /// </summary>
         private Room InstantiateRoomLeft() {
-            BackWall backWallPrefab = Instantiate(BackWallPrefab.gameObject, transform).GetComponent<BackWall>();
+            BackWall backWall = Instantiate(BackWallPrefab.gameObject, transform).GetComponent<BackWall>();
             float xPosition = -BackWallWidth * (LeftRoomsNumber + 1);
             GameObject floorObject = Instantiate(FloorPrefab, transform);
             GameObject ceilingObject = Instantiate(CeilingPrefab, transform);
-            SetXPosition(backWallPrefab.gameObject, xPosition);
+            SetXPosition(backWall.gameObject, xPosition);
             SetXPosition(floorObject.gameObject, xPosition);
             SetXPosition(ceilingObject.gameObject, xPosition);
             GameObject sideWallObject = Instantiate(SideWallPrefab, transform);
             SetXPosition(sideWallObject, xPosition + BackWallWidth / 2);
             SetXPosition(ClosedLeftWall, xPosition - BackWallWidth / 2);
-            backWallPrefab.LeftWall = ClosedLeftWall;
-            backWallPrefab.RightWall = sideWallObject;
+            backWall.LeftWall = ClosedLeftWall;
+            backWall.RightWall = sideWallObject;
             // The former leftmost room now borders the new side wall instead of the closed end
             // wall.
             CurrentBackWallLeft.LeftWall = sideWallObject;
             Room room = new Room {
                 Ceiling = ceilingObject.GetComponentInChildren<Ceiling>(),
-                BackWall = backWallPrefab,
+                BackWall = backWall,
                 Floor = floorObject.GetComponentInChildren<Floor>()
             };
             LeftRoomsNumber++;
@@ -252,22 +252,22 @@ namespace Assets.Scripts.Rooms {
         /// Mirror of InstantiateRoomLeft for the right side.
         /// </summary>
         private Room InstantiateRoomRight() {
-            BackWall backWallPrefab = Instantiate(BackWallPrefab.gameObject, transform).GetComponent<BackWall>();
+            BackWall backWall = Instantiate(BackWallPrefab.gameObject, transform).GetComponent<BackWall>();
             float xPosition = BackWallWidth * (RightRoomsNumber + 1);
             GameObject floorObject = Instantiate(FloorPrefab, transform);
             GameObject ceilingObject = Instantiate(CeilingPrefab, transform);
-            SetXPosition(backWallPrefab.gameObject, xPosition);
+            SetXPosition(backWall.gameObject, xPosition);
             SetXPosition(floorObject.gameObject, xPosition);
             SetXPosition(ceilingObject.gameObject, xPosition);
             GameObject sideWallObject = Instantiate(SideWallPrefab, transform);
             SetXPosition(sideWallObject, xPosition - BackWallWidth / 2);
             SetXPosition(ClosedRightWall, xPosition + BackWallWidth / 2);
-            backWallPrefab.LeftWall = sideWallObject;
-            backWallPrefab.RightWall = ClosedRightWall;
+            backWall.LeftWall = sideWallObject;
+            backWall.RightWall = ClosedRightWall;
             CurrentBackWallRight.RightWall = sideWallObject;
             Room room = new Room {
                 Ceiling = ceilingObject.GetComponentInChildren<Ceiling>(),
-                BackWall = backWallPrefab,
+                BackWall = backWall,
                 Floor = floorObject.GetComponentInChildren<Floor>()
             };
             RightRoomsNumber++;
