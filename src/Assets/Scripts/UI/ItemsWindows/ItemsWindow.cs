@@ -94,9 +94,9 @@ namespace Assets.Scripts.UI.ItemsWindows
 
             // The buy button is hidden while the window is an inventory, so its label is found
             // among inactive objects too.
-            Text tt = BuyButton.GetComponentInChildren<Text>(true);
+            Text buyButtonText = BuyButton.GetComponentInChildren<Text>(true);
             // The font switcher is given true when the item cannot be afforded.
-            tt.GetComponent<TextFontSwitcher>().SetFont(!BuyButton.interactable);
+            buyButtonText.GetComponent<TextFontSwitcher>().SetFont(!BuyButton.interactable);
         }
 
         private void OnPrevObjectButtonClick()
@@ -320,13 +320,13 @@ namespace Assets.Scripts.UI.ItemsWindows
             ObjectImage.sprite = ItemDescriptions[CurrentObjectIndex].GetComponentInChildren<SpriteRenderer>().sprite;
             ObjectImage.SetNativeSize();
 
-            Vector3 resultScale = ItemDescriptions[CurrentObjectIndex].transform.localScale;
+            Vector3 itemScale = ItemDescriptions[CurrentObjectIndex].transform.localScale;
             Vector3 newLocalScale = ObjectImage.transform.localScale;
             // All three axes use the stored x scale, so the preview assumes the original image
             // scale is uniform.
-            newLocalScale.x = ObjectImageLocalScale.x * resultScale.x;
-            newLocalScale.y = ObjectImageLocalScale.x * resultScale.y;
-            newLocalScale.z = ObjectImageLocalScale.x * resultScale.z;
+            newLocalScale.x = ObjectImageLocalScale.x * itemScale.x;
+            newLocalScale.y = ObjectImageLocalScale.x * itemScale.y;
+            newLocalScale.z = ObjectImageLocalScale.x * itemScale.z;
             ObjectImage.transform.localScale = newLocalScale;
             ObjectImage.transform.localRotation = ItemDescriptions[CurrentObjectIndex].transform.localRotation;
 
@@ -336,16 +336,16 @@ namespace Assets.Scripts.UI.ItemsWindows
             }
             else if (BuyButton != null)
             {
-                Text t = BuyButton.GetComponentInChildren<Text>();
+                Text buyButtonText = BuyButton.GetComponentInChildren<Text>();
 
-                bool rubyEnough = MasterOfCoin.Instance.CoinEnough(ItemDescriptions[CurrentObjectIndex].Price);
+                bool coinsEnough = MasterOfCoin.Instance.CoinEnough(ItemDescriptions[CurrentObjectIndex].Price);
 
-                BuyButton.interactable = rubyEnough;
+                BuyButton.interactable = coinsEnough;
 
-                t.GetComponent<TextFontSwitcher>().SetFont(!rubyEnough);
+                buyButtonText.GetComponent<TextFontSwitcher>().SetFont(!coinsEnough);
 
                 // The price text is followed by "@".
-                t.text = ItemDescriptions[CurrentObjectIndex].Price + "@";
+                buyButtonText.text = ItemDescriptions[CurrentObjectIndex].Price + "@";
             }
 
             CountText.text = objectIsInInventory ? objectsDict[objectName].Count.ToString() : "0";

@@ -27,8 +27,8 @@ namespace Assets.Scripts.UI.Minigames
 		{
 			// White has green 1 and red has green 0, so a green below 1 means the text is red now
 			// and turns white.
-			bool isWhite = TimerText.color.g < 1f;
-			if (isWhite)
+			bool isRed = TimerText.color.g < 1f;
+			if (isRed)
 			{
 				TimerText.color = Color.white;
 				SoundSource.SoundClip = TockClip;
@@ -43,27 +43,27 @@ namespace Assets.Scripts.UI.Minigames
 		
 		public void UpdateTime(LimitedTimer gameTimer)
 		{
-			string str = TimerText.text;
+			string shownText = TimerText.text;
 			// Once past the limit the text stays "00:00", with one last blink when it first
 			// appears.
 			if (gameTimer.Time > gameTimer.TimeLimit)
 			{
-				string zzz = "00:00";
+				string zeroTimeText = "00:00";
 
-				if (zzz != str)
+				if (zeroTimeText != shownText)
 				{
-					TimerText.text = zzz;
+					TimerText.text = zeroTimeText;
 					SwitchColorOnLowTime();
 				}
 			}
 			else
 			{
-				string newStr = gameTimer.RemainingTimeMMSS;
+				string remainingTimeText = gameTimer.RemainingTimeMMSS;
 				// Changes only when the shown text changes, so the blink and sound happen once per
 				// second.
-				if (newStr != str)
+				if (remainingTimeText != shownText)
 				{
-					TimerText.text = newStr;
+					TimerText.text = remainingTimeText;
 
 					// The low-time phase is the last 20%, e.g. the final 12 seconds of a 60-second
 					// limit.

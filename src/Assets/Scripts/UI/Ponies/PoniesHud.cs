@@ -95,7 +95,7 @@ namespace Assets.Scripts.UI.Ponies
       {
         Pony pony = ponies[i];
         
-        GameObject portraitObj = Instantiate(PonyPortraitPrefab.gameObject, PonyPortrainsTransform) as GameObject;
+        GameObject portraitObj = Instantiate(PonyPortraitPrefab.gameObject, PonyPortrainsTransform);
         PonyPortrait ponyPortrate = portraitObj.GetComponentInChildren<PonyPortrait>();
         ponyPortrate.Pony = pony;
         pony.PonyPortrate = ponyPortrate;

@@ -272,10 +272,10 @@ namespace Assets.Scripts.UI.Ponies
 				Vector2 pivot = GetComponent<RectTransform>().rect.center;
 				// Treats the portrait position as screen coordinates. z is set to the pony's depth
 				// from the camera, so the point lands on the pony's plane.
-				Vector3 v = transform.position + new Vector3(pivot.x, pivot.y, 0);
-				Vector3 w = Camera.main.transform.position;
-				v.z = -w.z + pWorldPos.z;
-				Vector3 goalWorldPos = Camera.main.ScreenToWorldPoint(v);
+				Vector3 portraitScreenPos = transform.position + new Vector3(pivot.x, pivot.y, 0);
+				Vector3 cameraPos = Camera.main.transform.position;
+				portraitScreenPos.z = -cameraPos.z + pWorldPos.z;
+				Vector3 goalWorldPos = Camera.main.ScreenToWorldPoint(portraitScreenPos);
 				Vector3 toGoal = pWorldPos - goalWorldPos;
 
 				// This one angle sets both the arrow's rotation and the direction of its offset
