@@ -11,7 +11,7 @@ namespace Assets.Scripts.Colorizables
         /// </summary>
         public override void OnColorApply()
         {
-            base.transform.parent.GetComponent<Ponies.Pony>().ponyData.BodyColor = (ColorData)Color;
+            transform.parent.GetComponent<Ponies.Pony>().ponyData.BodyColor = (ColorData)Color;
         }
     }
 }

@@ -41,8 +41,7 @@ namespace Assets.Scripts.Colorizables
         public void ChangeHueSliderColor()
         {
             UpdateColor();
-            Color color = Color.HSVToRGB(HueSlider.value, 1f, 1f);
-            HueSliderHand.color = color;
+            HueSliderHand.color = Color.HSVToRGB(HueSlider.value, 1f, 1f);
 
             ChangeLightSliderBackgroundColor();
             ChangeLightHandColor();

@@ -126,9 +126,8 @@ namespace Assets.Scripts.DailyGift
                         return -1;
                     }
                     System.DateTime oldDateTime = System.DateTime.Parse(stableData.DailyRewardDay);
-                    System.TimeSpan ts = dateTime - oldDateTime;
                     // Only whole days count, e.g. 47 hours gives 1.
-                    return ts.Days;
+                    return (dateTime - oldDateTime).Days;
                 }
                 catch (System.Exception)
                 {

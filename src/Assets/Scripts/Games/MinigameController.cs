@@ -44,7 +44,7 @@ namespace Assets.Scripts.Games
             Score.OnValueChangedEvent.AddListener(OnScoreValueChanged);
         }
 
-        private int prevCompletedRangeIndex;
+        private int prevCompletedRangeCount;
 
         protected virtual void OnScoreValueChanged(Property score)
         {
@@ -53,9 +53,9 @@ namespace Assets.Scripts.Games
             // Example: ScoreRange 5 pays once at scores 5, 10, 15; ScoreRange must not be zero.
             int completedRangeCount = Score.CurrentValue / ScoreRange;
 
-            if (completedRangeCount != prevCompletedRangeIndex)
+            if (completedRangeCount != prevCompletedRangeCount)
             {
-                prevCompletedRangeIndex = completedRangeCount;
+                prevCompletedRangeCount = completedRangeCount;
 
                 int coinIncrement = CoinPerScoreRange;
 
@@ -63,11 +63,11 @@ namespace Assets.Scripts.Games
                 {
                     // Example: AdditionScoreRange 10 and AdditionAmount 1 give no bonus at scores
                     // 1 to 10 and one at 11 to 20.
-                    int add = (Score.CurrentValue - 1) / AdditionScoreRange;
-                    if (add < 0)
-                        add = 0;
+                    int completedAdditionRangeCount = (Score.CurrentValue - 1) / AdditionScoreRange;
+                    if (completedAdditionRangeCount < 0)
+                        completedAdditionRangeCount = 0;
 
-                    int additionalCoins = AdditionAmount * add;
+                    int additionalCoins = AdditionAmount * completedAdditionRangeCount;
                     coinIncrement += additionalCoins;
                 }
 

@@ -16,8 +16,7 @@ namespace Assets.Scripts.Utils
 
 			int index = Math.Min((int)Interval.Range(0, list.Count, 1).Random, list.Count - 1);
 
-			T result = list [index];
-			return result;
+			return list [index];
 		}
 
 		/// <summary>

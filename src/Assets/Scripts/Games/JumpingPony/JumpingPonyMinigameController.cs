@@ -81,7 +81,7 @@ namespace Assets.Scripts.Games.JumpingPony
 
             // Clicks over UI are ignored so buttons don't cause jumps, and so is any click after
             // the defeat.
-            if (Input.GetMouseButtonDown(0) && !Assets.Scripts.Utils.UserInterfaceUtils.PointerOverUIObject && State != GameStates.Defeat)
+            if (Input.GetMouseButtonDown(0) && !UserInterfaceUtils.PointerOverUIObject && State != GameStates.Defeat)
             {
                 Vector3 clickPos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
 

@@ -22,9 +22,9 @@ namespace Assets.Scripts.Games.JumpingPony
                 // undo it.
                 if (value && !FacingRight || !value && FacingRight)
                 {
-                    Vector3 pos = transform.localScale;
-                    pos.x = -pos.x;
-                    transform.localScale = pos;
+                    Vector3 scale = transform.localScale;
+                    scale.x = -scale.x;
+                    transform.localScale = scale;
                 }
             }
         }

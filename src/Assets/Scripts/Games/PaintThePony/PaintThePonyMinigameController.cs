@@ -53,9 +53,9 @@ namespace Assets.Scripts.Games.PaintThePony
 
 		private FacesField CreateNewFieldByRound(int round)
 		{
-			int rowNumber, columnNumber;
-			GetFieldSizeByRound(round, out rowNumber, out columnNumber);
-			var field = fieldProvider.InstantiateNewField(columnNumber, rowNumber, FieldCenter.position);
+			int columnNumber, rowNumber;
+			GetFieldSizeByRound(round, out columnNumber, out rowNumber);
+			var field = fieldProvider.InstantiateNewField(rowNumber, columnNumber, FieldCenter.position);
 			field.OnFulfilled.AddListener(OnRoundPerform);
 			return field;
 		}

@@ -90,10 +90,9 @@ namespace Assets.Scripts.Games.PaintThePony.Fielding
             facesMap[rowIndex, columnIndex] = !facesMap[rowIndex, columnIndex];
         }
 
-        public FaceColorPack ApplyColorPack(PaintingFace paintingFace, bool useFirstColor)
+        public FaceColorPack ApplyColorPack(PaintingFace paintingFace, bool useSecondColor)
         {
-            // A true useFirstColor stores true, which selects the second pack.
-            facesMap[paintingFace.RowIndex, paintingFace.ColumnIndex] = useFirstColor;
+            facesMap[paintingFace.RowIndex, paintingFace.ColumnIndex] = useSecondColor;
             return ApplyColor(paintingFace);
         }
 

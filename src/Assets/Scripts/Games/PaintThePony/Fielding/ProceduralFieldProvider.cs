@@ -7,8 +7,8 @@ using Random = UnityEngine.Random;
 namespace Assets.Scripts.Games.PaintThePony.Fielding
 {
 	/// <summary>
-	/// Builds a grid of pooled faces around a centre point and paints a share of them with a first
-	/// colour pack and the rest with a second one.
+	/// Builds a grid of pooled faces around a centre point and paints a share of them with the second
+	/// colour pack and the rest with the first one.
 	/// </summary>
 	public class ProceduralFieldProvider : IFieldProvider
 	{
@@ -93,8 +93,8 @@ namespace Assets.Scripts.Games.PaintThePony.Fielding
 					instantiatedFace.RowIndex = rowIndex;
 					instantiatedFace.ColumnIndex = columnIndex;
 					facesField.Faces.Add(instantiatedFace);
-					// Every face gets the second pack first, and the selected faces are repainted
-					// below.
+					// Every face gets the first pack, and the selected faces are repainted with the
+					// second below.
 					facesField.ApplyColorPack(instantiatedFace, false);
 				}
 			}
